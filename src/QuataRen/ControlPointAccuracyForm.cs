@@ -199,9 +199,9 @@ namespace QuataRen
             try
             {
                 #region Excel操作
-                // Excel is started late-bound from its CLSID and kept hidden; all of it is quit
-                // and released either in the normal path or in the finally block.
-                dynamic oXlsApp_ = Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
+                // Excel is kept hidden; all of it is quit and released either in the normal path
+                // or in the finally block.
+                dynamic oXlsApp_ = new Microsoft.Office.Interop.Excel.Application();
                 oXlsApp_.Visible = false;  // Excelを表示しない                         
                 oXlsApp = oXlsApp_;
 

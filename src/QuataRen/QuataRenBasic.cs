@@ -100,7 +100,7 @@ namespace QuataRen
             string DocDir = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
             // The job folder name is the record number padded to five digits, so record 42 uses
             // the folder "00042".
-            var CSVfile = DocDir + "\\DORROREL\\QuataRen\\" + RecordNo.ToString("D5") + "\\" + "SLAMDevice.csv";
+            var CSVfile = DocDir + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\" + "SLAMDevice.csv";
             if (File.Exists(CSVfile))
             {
                 try
@@ -135,12 +135,12 @@ namespace QuataRen
             }
              
 
-            string DefDir = DocDir + "\\DORROREL\\QuataRen\\DefTorviRel.ini";
-            var iniFile = DocDir + "\\DORROREL\\QuataRen\\" + RecordNo.ToString("D5") + "\\" + "QuataRen.ini";
+            string DefDir = DocDir + "\\TPHD\\QuataRen\\DefTorviRel.ini";
+            var iniFile = DocDir + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\" + "QuataRen.ini";
 
-            var CSVfileK = DocDir + "\\DORROREL\\QuataRen\\" + RecordNo.ToString("D5") + "\\" + "SLAMListHyotei.csv";
-            var CSVfileT = DocDir + "\\DORROREL\\QuataRen\\" + RecordNo.ToString("D5") + "\\" + "SLAMListKensyo.csv";
-            var CSVfileH = DocDir + "\\DORROREL\\QuataRen\\" + RecordNo.ToString("D5") + "\\" + "SLAMListHyokou.csv";
+            var CSVfileK = DocDir + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\" + "SLAMListHyotei.csv";
+            var CSVfileT = DocDir + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\" + "SLAMListKensyo.csv";
+            var CSVfileH = DocDir + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\" + "SLAMListHyokou.csv";
 
             // The organisation is read only from the shared defaults and cannot be edited here.
             textBox_Skikan.Text = IniFileReader.ReadValue("QuataRen", "COMPANY", "", DefDir);
@@ -320,8 +320,8 @@ namespace QuataRen
         private void button_OK_Click(object sender, EventArgs e)
         {
             var DocDir = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
-            string DefDir = DocDir + "\\DORROREL\\QuataRen\\DefTorviRel.ini";
-            IniFile iniFile_a = new IniFile(DocDir + "\\DORROREL\\QuataRen\\" + RecordNo.ToString("D5") + "\\" + "QuataRen.ini");
+            string DefDir = DocDir + "\\TPHD\\QuataRen\\DefTorviRel.ini";
+            IniFile iniFile_a = new IniFile(DocDir + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\" + "QuataRen.ini");
             string temp;
             temp = textBox_Chiku.Text;
             iniFile_a.Write("QuataRen", "Chiku", temp);

@@ -25,7 +25,7 @@ namespace QuataRen
 
       // The settings file lives in a per-record folder named with five digits, e.g. record 42
       // gives "00042".
-      string fileIniPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) + "\\DORROREL\\QuataRen\\" + RecordNo.ToString("D5") + "\\QuataRen.ini";
+      string fileIniPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\QuataRen.ini";
       string sagyo = IniFileReader.ReadValue("QuataRen", "Sagyo", "", fileIniPath);
       this.Text = "TorviRel Report [" + sagyo + "] - 点密度点検精度管理表";
       if (!LisenceOK_Flg)
@@ -38,7 +38,7 @@ namespace QuataRen
     {
       string execDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
       string mydocufolder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
-      string fileIniPath = mydocufolder + "\\DORROREL\\QuataRen\\" + RecordNo.ToString("D5") + "\\QuataRen.ini";
+      string fileIniPath = mydocufolder + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\QuataRen.ini";
       string file_pattn = execDir + "\\Data\\【様式第９】点密度点検精度管理表.xlsx";
       string sagyo = IniFileReader.ReadValue("QuataRen", "Sagyo", "", fileIniPath);
       string file_dir = mydocufolder + "\\【様式第９】点密度点検精度管理表(" + sagyo + ").xlsx";

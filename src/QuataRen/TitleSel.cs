@@ -220,7 +220,7 @@ namespace QuataRen
         }
 
         // CSV/TXT読み込み
-        private static string[] SplitCsvLine(string line)
+        internal static string[] SplitCsvLine(string line)
         {
             List<string> result = new List<string>();
             StringBuilder current = new StringBuilder();
@@ -464,8 +464,8 @@ namespace QuataRen
 
         /// <summary>
         /// Saves the column index of each role (-1 if unassigned) and the skip count to
-        /// TitleSel.ini under TitleSel. The folder name is RecordNo padded to five digits, e.g. 42
-        /// gives "00042".
+        /// TitleSel.ini under TitleSel (TitleSelZ.ini under TitleSelZ for the height file's
+        /// dialog). The folder name is RecordNo padded to five digits, e.g. 42 gives "00042".
         /// </summary>
         private void button_Road_Click(object sender, EventArgs e)
         {
@@ -493,16 +493,17 @@ namespace QuataRen
                 }
             }
 
+            string section = GetType().Name;
             IniFile iniFile = new IniFile
-                (Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) + @"\TPHD\QuataRen\" + RecordNo.ToString("D5") + @"\TitleSel.ini");
-            iniFile.Write("TitleSel", "No", No.ToString());
-            iniFile.Write("TitleSel", "Nm", Nm.ToString());
-            iniFile.Write("TitleSel", "X", X.ToString());
-            iniFile.Write("TitleSel", "Y", Y.ToString());
-            iniFile.Write("TitleSel", "H", H.ToString());
+                (Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) + @"\TPHD\QuataRen\" + RecordNo.ToString("D5") + @"\" + section + ".ini");
+            iniFile.Write(section, "No", No.ToString());
+            iniFile.Write(section, "Nm", Nm.ToString());
+            iniFile.Write(section, "X", X.ToString());
+            iniFile.Write(section, "Y", Y.ToString());
+            iniFile.Write(section, "H", H.ToString());
 
             int Line = (int)numericUpDown1.Value;
-            iniFile.Write("TitleSel", "Line", Line.ToString());
+            iniFile.Write(section, "Line", Line.ToString());
 
             this.Close();
         }

@@ -10,7 +10,6 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using DorneVel;
 
 namespace QuataRen
 {
@@ -189,7 +188,7 @@ namespace QuataRen
             try
             {
                 //Excelオブジェクト起動
-                app = (Microsoft.Office.Interop.Excel.Application)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));   //comp参照不要の遅延バインディング方式Excel起動
+                app = new Microsoft.Office.Interop.Excel.Application();
                 // Kept hidden so sheet copies and activations below do not flicker on screen. The
                 // user sees only the status label and the final message.
                 app.Visible = false;

@@ -51,7 +51,7 @@ namespace QuataRen
                     //項目選択　py実行
                     try
                     {
-                        String inipath_01 = Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments) + "\\DORROREL\\QuataRen\\" + RecordNo.ToString("D5") + "\\TitleSelZ.ini";
+                        String inipath_01 = Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments) + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\TitleSelZ.ini";
                         if (File.Exists(inipath_01))
                         {
                             File.Delete(inipath_01);

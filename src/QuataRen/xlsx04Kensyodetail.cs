@@ -14,7 +14,7 @@ namespace QuataRen
     /// <summary>
     /// Form listing the chosen verification points from SLAMListKensyo.csv, with photo attach, view
     /// and remove, and export of ticked rows to the Excel template, one sheet per point. Settings
-    /// and files live under Documents\DORROREL\QuataRen\&lt;RecordNo as five digits&gt;.
+    /// and files live under Documents\TPHD\QuataRen\&lt;RecordNo as five digits&gt;.
     /// </summary>
     public class xlsx04Kensyodetail : Form
     {
@@ -85,10 +85,10 @@ namespace QuataRen
             InitializeComponent();
 
             string documents = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
-            string iniPath = documents + "\\DORROREL\\QuataRen\\" + RecordNo.ToString("D5") + "\\QuataRen.ini";
-            string listPath = documents + "\\DORROREL\\QuataRen\\" + RecordNo.ToString("D5") + "\\SLAMListKensyo.csv";
-            imagePath = documents + "\\DORROREL\\QuataRen\\" + RecordNo.ToString("D5") + "\\Style_04";
-            csvPath3 = documents + "\\DORROREL\\QuataRen\\" + RecordNo.ToString("D5") + "\\xlsx04.csv";
+            string iniPath = documents + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\QuataRen.ini";
+            string listPath = documents + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\SLAMListKensyo.csv";
+            imagePath = documents + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\Style_04";
+            csvPath3 = documents + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\xlsx04.csv";
 
             Chiku = Common.IniFileReader.ReadValue("QuataRen", "Chiku", "", iniPath);
             Keiro = Common.IniFileReader.ReadValue("QuataRen", "Keiro", "", iniPath);
@@ -320,7 +320,7 @@ namespace QuataRen
                             // shift the later columns. Line 0 is the header and is skipped. A row
                             // with fewer than eight fields throws, and the outer catch then stops
                             // loading the remaining rows.
-                            string[] fields = line.Split(',', StringSplitOptions.None);
+                            string[] fields = line.Split(new[] { ',' }, StringSplitOptions.None);
                             List<string> values = new List<string>();
                             values.AddRange(fields);
                             if (lineNo > 0)
@@ -627,7 +627,7 @@ namespace QuataRen
                 DialogResult = DialogResult.Cancel;
             }
             ExportDataGridViewToCsv(dataGridView1, csvPath3);
-            Common.IniFile ini = new Common.IniFile(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) + "\\DORROREL\\QuataRen\\" + RecordNo.ToString("D5") + "\\QuataRen.ini");
+            Common.IniFile ini = new Common.IniFile(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\QuataRen.ini");
             int width = Width;
             int height = Height;
             ini.Write("XLSX04", "formWidth", width.ToString());
@@ -649,7 +649,7 @@ namespace QuataRen
         {
             string exeDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             string documents = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
-            string iniPath = documents + "\\DORROREL\\QuataRen\\" + RecordNo.ToString("D5") + "\\QuataRen.ini";
+            string iniPath = documents + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\QuataRen.ini";
             string templatePath = exeDir + "\\Data\\【様式第４】検証点明細表.xlsx";
             string sagyo = Common.IniFileReader.ReadValue("QuataRen", "Sagyo", "", iniPath);
             string outputPath = documents + "\\【様式第４】検証点明細表_(" + sagyo + ").xlsx";
@@ -708,7 +708,7 @@ namespace QuataRen
                         int lineNo = 0;
                         while ((line = reader.ReadLine()) != null)
                         {
-                            string[] fields = line.Split(',', StringSplitOptions.None);
+                            string[] fields = line.Split(new[] { ',' }, StringSplitOptions.None);
                             List<string> values = new List<string>();
                             values.AddRange(fields);
                             // Only ticked rows are exported. The tick is written by bool.ToString

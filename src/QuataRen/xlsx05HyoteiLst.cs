@@ -65,7 +65,7 @@ namespace QuataRen
             string strDocuments = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
 
             //条件ファイルパス
-            string inPath = strDocuments + "\\DORROREL\\QuataRen\\" + RecordNo.ToString("D5") + "\\QuataRen.ini";
+            string inPath = strDocuments + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\QuataRen.ini";
 
 
 
@@ -105,7 +105,7 @@ namespace QuataRen
             }
 
             //ワークフォルダ
-            string workFolder = strDocuments + "\\DORROREL\\QuataRen\\" + RecordNo.ToString("D5");
+            string workFolder = strDocuments + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5");
 
             //ファイル
             string inPath_SlamHyouteiFileName = workFolder + "\\SLAMListHyotei.csv";
@@ -154,10 +154,10 @@ namespace QuataRen
             string strDocuments = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
 
             //条件ファイルパス
-            string inPath = strDocuments + "\\DORROREL\\QuataRen\\" + RecordNo.ToString("D5") + "\\QuataRen.ini";
+            string inPath = strDocuments + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\QuataRen.ini";
 
             //現在位置ファイルパス
-            string filePath_Hyotei = strDocuments + "\\DORROREL\\QuataRen\\" + RecordNo.ToString("D5") + "\\SLAMListHyotei.csv";
+            string filePath_Hyotei = strDocuments + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\SLAMListHyotei.csv";
 
 
 
@@ -706,7 +706,7 @@ namespace QuataRen
 
 
             //条件ファイルパス
-            string inPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments) + "\\DORROREL\\QuataRen\\" + RecordNo.ToString("D5") + "\\QuataRen.ini";
+            string inPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments) + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\QuataRen.ini";
 
 
             //調製日

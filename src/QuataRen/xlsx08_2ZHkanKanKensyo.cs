@@ -86,7 +86,7 @@ namespace QuataRen
             // SLAM後の検証点を取り込むファイルのチェック
             if (!File.Exists(strDocFolder + @"\TPHD\QuataRen\" + RecordNo.ToString("D5") + @"\SLAMListKensyo.csv"))
             {
-                TorviRelMessageBox frmMsg = new TorviRelMessageBox(1, 1, "標定点選択がありません。", "確認");
+                TorviRelMessageBox frmMsg = new TorviRelMessageBox(1, 1, "検証点選択がありません。", "確認");
                 frmMsg.ShowDialog();
                 // Without the selection CSV there is nothing to report, so output is disabled. The
                 // dialog stays open so the tolerances and date can still be edited and saved.

@@ -39,7 +39,7 @@ namespace QuataRen
 
             // The record number is zero-padded to five digits, so record 42 reads its settings
             // from the folder "00042".
-            string ini_path = DocFolder + @"\DORROREL\QuataRen\" + RecordNo.ToString("D5") + @"\QuataRen.ini";
+            string ini_path = DocFolder + @"\TPHD\QuataRen\" + RecordNo.ToString("D5") + @"\QuataRen.ini";
 
             //工区番号
             string sagyo_name = Common.IniFileReader.ReadValue("QuataRen", "Sagyo", "", ini_path);
@@ -65,7 +65,7 @@ namespace QuataRen
 
             string DocFolder = Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
 
-            string ini_path = DocFolder + @"\DORROREL\QuataRen\" + RecordNo.ToString("D5") + @"\QuataRen.ini";
+            string ini_path = DocFolder + @"\TPHD\QuataRen\" + RecordNo.ToString("D5") + @"\QuataRen.ini";
             // The template is read from the Data folder next to this assembly; only a copy of it
             // is ever edited.
             string inf_path = strExecPath + @"\Data\【様式第１０】点検測量結果精度管理表.xlsx";
@@ -121,11 +121,7 @@ namespace QuataRen
             try
             {
 
-                // Starts Excel through its COM class ID. The cast fails if the created object is
-                // not an Excel Application.
-                oExcel = (Microsoft.Office.Interop.Excel.Application)System.Activator.CreateInstance(
-                    System.Runtime.InteropServices.Marshal.GetTypeFromCLSID(
-                        new Guid("00024500-0000-0000-C000-000000000046")));
+                oExcel = new Microsoft.Office.Interop.Excel.Application();
                 oExcel.Visible = false;
 
                 //データ格納
