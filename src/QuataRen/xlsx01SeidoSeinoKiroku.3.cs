@@ -431,7 +431,8 @@ namespace QuataRen
         private void RemoveRowsIfSecondColumnOnwardsEmpty()
         {
             // 後ろから削除しないとインデックスがズレる
-            for (int i = dataGridView1.Rows.Count - 1; i >= 0; i--)
+            // Only the height rows (7 and below) are removed; rows 0 to 6 are the item rows.
+            for (int i = dataGridView1.Rows.Count - 1; i >= 7; i--)
             {
                 DataGridViewRow row = dataGridView1.Rows[i];
                 if (row.IsNewRow) continue; // 新規行はスキップ

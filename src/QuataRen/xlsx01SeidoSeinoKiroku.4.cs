@@ -120,7 +120,9 @@ FormClosing += new FormClosingEventHandler(MainForm_FormClosing);
 dataGridView1.SelectionChanged += DataGridView1_SelectionChanged;
 
 // Right-click on a point column: 削除 removes it, 張込 reads a point-cloud height file into it.
-ContextMenuStrip columnMenu = new ContextMenuStrip(components = new System.ComponentModel.Container());
+components = new System.ComponentModel.Container();
+ContextMenuStrip columnMenu = new ContextMenuStrip();
+components.Add(columnMenu);
 columnMenu.Items.Add("削除", null, (sender, e) => DeleteColumn());
 columnMenu.Items.Add("張込", null, (sender, e) => PutColumn());
 dataGridView1.CellMouseDown += (sender, e) =>

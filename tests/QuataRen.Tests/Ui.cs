@@ -57,21 +57,29 @@ namespace QuataRen.Tests
                     done.Set();
                 }
             });
-            if (!done.Wait(TimeSpan.FromMinutes(3))) throw new TimeoutException("the UI did not finish");
+            if (!done.Wait(TimeSpan.FromMinutes(2))) throw new TimeoutException("the UI did not finish");
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
         }
 
+        private static readonly HashSet<Form> Answered = new HashSet<Form>();
+
+        // A timer does not tick while its own handler runs, so each answer is posted to the form and
+        // runs in the box's own loop, where a further box can be answered in turn.
         private static void AnswerBoxes()
         {
-            foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+            // The newest box first: it is the one that waits for an answer.
+            foreach (Form form in Application.OpenForms.Cast<Form>().Reverse().ToList())
             {
-                if (!form.Visible || !form.Modal) continue;
-                if (Handler != null && Handler(form)) return;
-                if (!form.GetType().Name.StartsWith("TorviRelMessageBox")) continue;
-                Messages.Add(form.Text + "|" + string.Join("|", All(form).OfType<Label>().Select(l => l.Text)));
-                string answer = Answers.Count > 0 ? Answers.Dequeue() : "OK";
-                Button button = All(form).OfType<Button>().FirstOrDefault(b => b.Text == answer);
-                if (button != null) button.PerformClick(); else form.Close();
+                if (!form.Visible || !form.Modal || !Answered.Add(form)) continue;
+                form.BeginInvoke((Action)(() =>
+                {
+                    if (Handler != null && Handler(form)) return;
+                    if (!form.GetType().Name.StartsWith("TorviRelMessageBox")) return;
+                    Messages.Add(form.Text + "|" + string.Join("|", All(form).OfType<Label>().Select(l => l.Text)));
+                    string answer = Answers.Count > 0 ? Answers.Dequeue() : "OK";
+                    Button button = All(form).OfType<Button>().FirstOrDefault(b => b.Text == answer);
+                    if (button != null) button.PerformClick(); else form.Close();
+                }));
                 return;
             }
         }
@@ -88,7 +96,11 @@ namespace QuataRen.Tests
         /// <summary>A control of the form by its field name.</summary>
         public static T Get<T>(Form form, string field)
         {
-            return (T)form.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(form);
+            for (Type type = form.GetType(); ; type = type.BaseType)
+            {
+                FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (info != null) return (T)info.GetValue(form);
+            }
         }
 
         /// <summary>Shows the form and clicks its button, as a user would.</summary>
