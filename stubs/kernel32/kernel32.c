@@ -199,6 +199,11 @@ int WritePrivateProfileStringW(const uint16_t *app, const uint16_t *key, const u
         insert_line(&ini, ini.count, header);
         insert_line(&ini, ini.count, entry);
     } else if ((line = find_key(&ini, (size_t)start, name, &end)) >= 0) {
+        /* The key keeps the spelling it has in the file. */
+        size_t keylen = (size_t)(strchr(ini.lines[line], '=') - ini.lines[line]);
+        free(entry);
+        entry = malloc(keylen + strlen(text) + 2);
+        sprintf(entry, "%.*s=%s", (int)keylen, ini.lines[line], text);
         free(ini.lines[line]);
         ini.lines[line] = entry;
     } else {

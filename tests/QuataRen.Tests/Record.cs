@@ -2,7 +2,8 @@ using System.Text;
 
 namespace QuataRen.Tests
 {
-    /// <summary>A record folder as the host program prepares it, under the tests' own MyDocuments.</summary>
+    /// <summary>A record folder as the host program prepares it, under the tests' own MyDocuments,
+    /// with no shared defaults (DefTorviRel.ini) left from another test.</summary>
     internal static class Record
     {
         public static readonly string Documents = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
@@ -16,6 +17,7 @@ namespace QuataRen.Tests
         {
             string dir = Dir(no);
             if (Directory.Exists(dir)) Directory.Delete(dir, true);
+            File.Delete(Path.Combine(Documents, "TPHD", "QuataRen", "DefTorviRel.ini"));
             Directory.CreateDirectory(Path.Combine(dir, "Style_03"));
             Directory.CreateDirectory(Path.Combine(dir, "Style_04"));
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "SLAMDevice.csv"), Path.Combine(dir, "SLAMDevice.csv"));

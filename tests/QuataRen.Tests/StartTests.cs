@@ -36,5 +36,26 @@ namespace QuataRen.Tests
             });
             Assert.Empty(Ui.Messages);
         }
+
+        [Theory]
+        [InlineData()]
+        [InlineData("MainForm")]
+        [InlineData("TitleSel", "1")]
+        public void TheStartRefusesAMissingOrUnknownFormWithItsUsage(params string[] args)
+        {
+            var error = new StringWriter();
+            var saved = Console.Error;
+            Console.SetError(error);
+            try
+            {
+                Assert.Equal(2, typeof(TitleSel).Assembly.EntryPoint.Invoke(null, new object[] { args }));
+            }
+            finally
+            {
+                Console.SetError(saved);
+            }
+            Assert.Contains("usage: QuataRen.exe FORM [RECORD] [FILE]", error.ToString());
+            Assert.Contains("ControlPointAccuracyForm", error.ToString());
+        }
     }
 }
