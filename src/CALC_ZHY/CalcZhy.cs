@@ -220,7 +220,7 @@ namespace CALC_ZHY
             double convTerm3 = t * (1d + t2) * (2d + 3d * t2) * powi(yy, 5) / (15d * powi(primeRadius, 5));
             double convergence = convTerm1 - convTerm2 + convTerm3;
 
-            vv = v * (1d + y + y / (2d * meridianRadius * primeRadius * v * v) + powi(y, 4) / (24d * meridianRadius * meridianRadius * primeRadius * primeRadius * powi(v, 4)));
+            vv = v * (1d + y * y / (2d * meridianRadius * primeRadius * v * v) + powi(y, 4) / (24d * meridianRadius * meridianRadius * primeRadius * primeRadius * powi(v, 4)));
             fai = latitude;
             ramda = longitude;
             // Converts the convergence from radians to arcseconds.

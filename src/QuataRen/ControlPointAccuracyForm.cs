@@ -164,6 +164,7 @@ namespace QuataRen
             }
             catch (IOException outputFile_err)
             {
+                new TorviRelMessageBox2(0, 1, "データ出力に失敗しました。\n" + outputFile_err.Message, "確認").ShowDialog();
                 return;
             }
 
@@ -440,6 +441,7 @@ namespace QuataRen
                 }
                 catch (Exception ex)
                 {
+                    throw;
                 }
                 #endregion
 
@@ -511,6 +513,7 @@ namespace QuataRen
             }
             catch (Exception excelerr)
             {
+                new TorviRelMessageBox2(0, 1, "データ出力に失敗しました。\n" + excelerr.Message, "確認").ShowDialog();
                 return;
             }
             finally

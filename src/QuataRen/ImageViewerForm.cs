@@ -20,9 +20,8 @@ namespace QuataRen
             // 画像ビューアを画面中央で開く
             this.StartPosition = FormStartPosition.CenterScreen;
 
-            // The icon path is relative to the process's current directory, so a missing file
-            // makes this constructor throw and the window is never shown.
-            this.Icon = new Icon("QuataRen.ico");
+            // The icon is read from the program's folder, whatever the current directory is.
+            this.Icon = new Icon(Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), "QuataRen.ico"));
         }
 
         // 画像をクリックしたら閉じる処理

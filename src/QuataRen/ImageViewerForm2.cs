@@ -30,9 +30,8 @@ namespace QuataRen
 
             Controls.Add(pictureBox);
             StartPosition = FormStartPosition.CenterScreen;
-            // The icon file is loaded by relative path, so it resolves against the current working
-            // directory; a missing file throws here and the form is never built.
-            Icon = new Icon("QuataRen.ico");
+            // The icon file is loaded from the program's folder, not the current directory.
+            Icon = new Icon(Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), "QuataRen.ico"));
         }
 
         // PictureBoxがクリックされたときの処理

@@ -117,8 +117,9 @@ namespace QuataRen
                             if (string.IsNullOrWhiteSpace(line)) continue; // 空行スキップ
 
                             var fields = line.Split(',');
-                            // Column 0 is the integer value and column 1 the display name. Any
-                            // error while reading leaves the device combo without a data source.
+                            // Column 0 is the integer value and column 1 the display name. A row
+                            // without both is skipped.
+                            if (fields.Length < 2 || !int.TryParse(fields[0].Trim(), out _)) continue;
                             Items.Add(new PointEdit.ComboItem { Display = fields[1].Trim(), Value = int.Parse(fields[0].Trim()) });
                         }
                         i++;
@@ -278,12 +279,13 @@ namespace QuataRen
             {
                 temp = IniFileReader.ReadValue("QuataRen", "Device_Int", "", DefDir);
             }
-            // With no stored device index in either file, the first device is selected.
+            // With no stored device index in either file, the first device is selected. An index
+            // beyond the device list selects nothing, and the name below may still find the device.
             if (temp == "")
             {
-                comboBox_Device.SelectedIndex = 0;
+                if (comboBox_Device.Items.Count > 0) comboBox_Device.SelectedIndex = 0;
             }
-            else
+            else if (int.Parse(temp) < comboBox_Device.Items.Count)
             {
                 comboBox_Device.SelectedIndex = int.Parse(temp);
             }

@@ -59,8 +59,9 @@ namespace QuataRen
         //雛形コピー
         File.Copy(file_pattn, file_dir, true);
       }
-      catch (System.IO.IOException) {
+      catch (System.IO.IOException ex) {
         //System.IO.IOException を catch　保存先ファイルが読み取り専用、または開かれている場合に出る
+        new TorviRelMessageBox2(0, 1, "データ出力に失敗しました。\n" + ex.Message, "確認").ShowDialog();
         return;
       }
 
@@ -170,8 +171,9 @@ namespace QuataRen
         }
 
       }
-      catch (Exception)
+      catch (Exception ex)
       {
+        new TorviRelMessageBox2(0, 1, "データ出力に失敗しました。\n" + ex.Message, "確認").ShowDialog();
         return;
       }
       finally

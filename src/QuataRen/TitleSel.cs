@@ -161,10 +161,10 @@ namespace QuataRen
                     var SIMA = SplitCsvLine(line);
 
                     var rIndex = dataGridView1.Rows.Add();
-                    for (int i = 0; i < dataGridView1.Columns.Count; i++)
+                    for (int i = 0; i < dataGridView1.Columns.Count && i < SIMA.Length; i++)
                     {
-                        // Indexes SIMA[i] for every column, so the line must yield at least as
-                        // many fields as the first A01 line gave columns.
+                        // A line with fewer fields than the first A01 line leaves its last
+                        // columns empty.
                         dataGridView1.Rows[rIndex].Cells[i].Value = (SIMA[i]);
                         dataGridView1.Rows[rIndex].ReadOnly = true;
                     }

@@ -83,12 +83,13 @@ namespace QuataRen
             try
             {
                 // Every run starts from a fresh template copy, so no data from an earlier output
-                // of the same name survives. If the copy fails, the method returns with no message
+                // of the same name survives. If the copy fails, the method returns with a message
                 // and the status label unchanged.
                 File.Copy(xlsxPath_src, xlsxPath, true);    // 上書き可で常にコピー
             }
-            catch (IOException)
+            catch (IOException ex)
             {
+                new TorviRelMessageBox2(0, 1, "データ出力に失敗しました。\n" + ex.Message, "確認").ShowDialog();
                 return;
             }
 
@@ -419,9 +420,8 @@ namespace QuataRen
                                         if (!string.IsNullOrEmpty(liststr[5]))
                                         {
                                             // double.Parse uses the current culture. If any field
-                                            // fails to parse, the exception ends this list at the
-                                            // catch below, and rows already written stay on the
-                                            // sheet.
+                                            // fails to parse, the exception ends the output with a
+                                            // message, and the workbook is not saved.
                                             ws.Cells[22 + LV, 3] = Math.Round(double.Parse(liststr[5]), 3, MidpointRounding.AwayFromZero);
                                         }
 
@@ -497,7 +497,7 @@ namespace QuataRen
                                 ROW++;
                             }
 
-                            if (bFirstDataLine == false)
+                            if (ROW_Count > 0)
                             {
                                 // RMS over every selected line, written once to row 27 of the page
                                 // in use when the list ends, which is the last page. For example,
@@ -524,7 +524,7 @@ namespace QuataRen
                     }
                     catch (Exception ex)
                     {
-
+                        throw;
                     }
                 }
                 // SheetCount records the highest page number any list has created. The chart
@@ -802,7 +802,7 @@ namespace QuataRen
                                 }
                                 ROW++;
                             }
-                            if (bFirstDataLine == false)
+                            if (ROW_Count > 0)
                             {
                                 AVG_1 = Math.Sqrt(AVG_1 / (double)ROW_Count);
                                 AVG_2 = Math.Sqrt(AVG_2 / (double)ROW_Count);
@@ -824,7 +824,7 @@ namespace QuataRen
                     }
                     catch (Exception ex)
                     {
-
+                        throw;
                     }
                 }
                 if (page > SheetCount)
@@ -895,7 +895,9 @@ namespace QuataRen
                     // Number of histogram rows including the label row. For example, min −0.010,
                     // max 0.010 and pitch 0.005 give 4 bins plus 1 = 5, so the chart source ends
                     // at row 05. The "D2" format pads it to two digits.
-                    int iRowMax = (int)((max - min) / pich) + 1;
+                    // The bins are counted on the controls' decimal values, so a range that is a whole
+                    // number of pitches gives exactly that number.
+                    int iRowMax = (int)((numericUpDownMax.Value - numericUpDownMin.Value) / numericUpDownPich.Value) + 1;
 
                     //繰返し頭
                     for (int gcol = 1; gcol < dataGridView1.Columns.Count; gcol++)
@@ -1103,7 +1105,7 @@ namespace QuataRen
                                     // same page reuses them.
                                     double tmp_min = min;
                                     double tmp_max = tmp_min + pich;
-                                    for (int row_cnt = 1; row_cnt <= (max - min) / pich; row_cnt++)
+                                    for (int row_cnt = 1; row_cnt < iRowMax; row_cnt++)
                                     {
                                         // Rounding can leave a tiny negative value near zero,
                                         // which would print as "-0.000". Taking the absolute value
@@ -1163,7 +1165,7 @@ namespace QuataRen
                                             double kaisi = Math.Round(min, 3, MidpointRounding.AwayFromZero);
                                             double owari = Math.Round(kaisi + pich, 3, MidpointRounding.AwayFromZero);
 
-                                            for (int row_cnt = 1; row_cnt <= (max - min) / pich; row_cnt++)
+                                            for (int row_cnt = 1; row_cnt < iRowMax; row_cnt++)
                                             {
                                                 // Bins are half-open, lower edge inclusive. With min
                                                 // −0.010 and pitch 0.005, a difference of 0.003
@@ -1270,13 +1272,12 @@ namespace QuataRen
                     }
                     app.DisplayAlerts = true;
 
-                    // Number of targets on the last page used. It stays 0 if an exception skipped
-                    // the rest of this block.
+                    // Number of targets on the last page used.
                     ROW_Last = ROW;
                 }
                 catch (Exception ex)
                 {
-
+                    throw;
                 }
 
 
@@ -1432,9 +1433,7 @@ namespace QuataRen
 
             catch (Exception ex)
             {
-
-
-
+                new TorviRelMessageBox2(0, 1, "データ出力に失敗しました。\n" + ex.Message, "確認").ShowDialog();
             }
             finally
             {

@@ -186,9 +186,8 @@ namespace QuataRen
 
                                     // The column layout is fixed: field 2 is the header, field 7
                                     // goes in row 0, and field 4 (the sign name) goes in row 1. A
-                                    // line with fewer than eight fields throws here, the outer
-                                    // catch swallows it, and the import stops with the earlier
-                                    // columns still in the table.
+                                    // line with fewer than eight fields throws here, and the import
+                                    // stops with a message, the earlier columns still in the table.
                                     int col_Index = dataGridView1.Columns.Add("col" + RetsuCnt, valList[2].ToString());
                                     dataGridView1.Columns[col_Index].Width = 180;
                                     dataGridView1.Rows[0].Cells[col_Index].Value = valList[7].ToString();
@@ -257,8 +256,9 @@ namespace QuataRen
                     }
 
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    new TorviRelMessageBox2(0, 1, "標定点情報を読み込めませんでした。\n" + ex.Message, "確認").ShowDialog();
                 }
             }
         }
@@ -353,8 +353,9 @@ namespace QuataRen
                     }
 
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    new TorviRelMessageBox2(0, 1, "検証点情報を読み込めませんでした。\n" + ex.Message, "確認").ShowDialog();
                 }
             }
         }
@@ -580,8 +581,8 @@ namespace QuataRen
             // Column 0 is the label column. Every other column is one target.
             for (int u = 1; u < dataGridView1.ColumnCount; u++)
             {
-                //交点数を取得
-                int ssl_count = int.Parse(dataGridView1.Rows[3].Cells[u].Value.ToString());
+                //交点数を取得 (an empty or non-numeric count counts as 0)
+                int.TryParse(dataGridView1.Rows[3].Cells[u].Value?.ToString(), out int ssl_count);
                 if (ssl_count > 0)
                 {
                     //交点が一つもない場合はパス

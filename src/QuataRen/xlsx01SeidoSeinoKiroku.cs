@@ -35,7 +35,7 @@ namespace QuataRen
         {
             if (clickedColumnIndex >= 0)
             {
-                OpenFileDialog f_fDlg = new OpenFileDialog();
+                using OpenFileDialog f_fDlg = new OpenFileDialog();
                 f_fDlg.Filter = "テキストファイル (*.txt)|*.txt|CSVファイル (*.csv)|*.csv|すべてのファイル (*.*)|*.*";
                 f_fDlg.InitialDirectory = Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
                 // This replaces the Documents folder set just above, so the dialog opens in the
@@ -57,7 +57,7 @@ namespace QuataRen
                             File.Delete(inipath_01);
                         }
 
-                        TitleSelZ f_TitleSel = new TitleSelZ(f_path, RecordNo);
+                        using TitleSelZ f_TitleSel = new TitleSelZ(f_path, RecordNo);
                         f_TitleSel.ShowDialog();
 
                         if (File.Exists(inipath_01))
@@ -103,12 +103,10 @@ namespace QuataRen
                                 {
                                     //Z座標
                                     double val;
-                                    // Lines that fail to parse are skipped without being counted,
-                                    // so the point count in row 3 can be smaller than the number
-                                    // of data lines. A line with fewer fields than ZhyoIdx+1
-                                    // throws, and the empty catch ends the whole import part way
-                                    // through.
-                                    if (double.TryParse(lst[ZhyoIdx].ToString(), out val))
+                                    // Lines that are too short or fail to parse are skipped
+                                    // without being counted, so the point count in row 3 can be
+                                    // smaller than the number of data lines.
+                                    if (lst.Count > ZhyoIdx && double.TryParse(lst[ZhyoIdx].ToString(), out val))
                                     {
                                         // Heights are rounded to 3 decimals before they reach the
                                         // calculator, so the mean and deviation are computed from
@@ -147,7 +145,7 @@ namespace QuataRen
 
                             double dBoadai = 0;
                             object cellYouso = dataGridView1[clickedColumnIndex, 2].Value;
-                            // When row 2 is empty, row 4 is left unchanged rather than set to 0.
+                            // When row 2 is empty or not a number, row 4 is set to 0.
                             if (cellYouso != null && cellYouso != DBNull.Value)
                             {
                                 double val;
@@ -183,6 +181,10 @@ namespace QuataRen
                                     dataGridView1.Rows[4].Cells[clickedColumnIndex].Value = 0d;
                                 }
                             }
+                            else
+                            {
+                                dataGridView1.Rows[4].Cells[clickedColumnIndex].Value = 0d;
+                            }
 
                             double mean = Math.Round(calculator.Getmean(), 3, MidpointRounding.AwayFromZero);
                             double populationStdDev = Math.Round(calculator.PopulationStdDev(), 4, MidpointRounding.AwayFromZero);
@@ -198,9 +200,9 @@ namespace QuataRen
                             File.Delete(inipath_01);
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-
+                        new TorviRelMessageBox2(0, 1, "点群(標高)ファイルを読み込めませんでした。\n" + ex.Message, "確認").ShowDialog();
                     }
                 }
             }
@@ -251,9 +253,8 @@ namespace QuataRen
             // セル選択
             else if (dataGridView.SelectedCells.Count > 0)
             {
-                // This uses <= 7, so single-cell selection is also blocked on row 7, the first
-                // height row, while row selection allows it.
-                if (dataGridView.SelectedCells[0].RowIndex <= 7)
+                // As with row selection, the item rows 0 to 6 cannot be selected.
+                if (dataGridView.SelectedCells[0].RowIndex < 7)
                 {
                     dataGridView.ClearSelection();
                 }

@@ -352,44 +352,46 @@ namespace QuataRen
                                 string Lng_sdms = "";
 
 
-                                // The conversion runs only when X, Y and H are all non-empty.
+                                // The conversion runs only when X, Y and H are all numbers.
                                 // Otherwise both latitude and longitude stay empty strings, and
-                                // the N·E output later writes nothing for that point. A
-                                // non-numeric value makes double.Parse throw into the outer catch,
-                                // which stops loading every line after it.
-                                if (!string.IsNullOrEmpty(line_text[HEADER_X1].ToString()) &&
-                                    !string.IsNullOrEmpty(line_text[HEADER_Y1].ToString()) &&
-                                    !string.IsNullOrEmpty(line_text[HEADER_H1].ToString()))
+                                // the N·E output later writes nothing for that point.
+                                if (double.TryParse(line_text[HEADER_X1].ToString(), out double x1) &&
+                                    double.TryParse(line_text[HEADER_Y1].ToString(), out double y1) &&
+                                    double.TryParse(line_text[HEADER_H1].ToString(), out double h1))
                                 {
                                     double lat = 0;
                                     double lng = 0;
                                     double ell_hgt = 0;
                                     // 緯度経度変換
-                                    CalcZhy.Chg_XYH_to_LLH(double.Parse(line_text[HEADER_X1].ToString()),
-                                                     double.Parse(line_text[HEADER_Y1].ToString()),
-                                                     double.Parse(line_text[HEADER_H1].ToString()), out lat, out lng, out ell_hgt, i_Zkei);
+                                    CalcZhy.Chg_XYH_to_LLH(x1, y1, h1, out lat, out lng, out ell_hgt, i_Zkei);
 
                                     // 緯度を◯°◯’▽.▽▽▽▽▽″にして格納
                                     int d = (int)lat;
                                     int m = (int)((lat - d) * 60);
                                     double s = ((lat - d) * 60 - m) * 60;
+                                    // Seconds that round to 60 carry into the minutes, and 60 minutes into the degrees.
+                                    if (Math.Round(s, 5) >= 60) { s = 0; m++; if (m == 60) { m = 0; d++; } }
                                     Lat_sdms = d.ToString("00") + "°" + m.ToString("00") + "’" + s.ToString("00.00000") + "″";
                                     // 経度を◯°◯’▽.▽▽▽▽▽″にして格納
                                     d = (int)lng;
                                     m = (int)((lng - d) * 60);
                                     s = ((lng - d) * 60 - m) * 60;
+                                    if (Math.Round(s, 5) >= 60) { s = 0; m++; if (m == 60) { m = 0; d++; } }
                                     Lng_sdms = d.ToString("000") + "°" + m.ToString("00") + "’" + s.ToString("00.00000") + "″";
                                 }
 
-                                // 地上写真ファイルパス
-                                string filePath = imagePath + @"\" + line_text[HEADER_NUMB].ToString() + ".jpg";
+                                // 地上写真ファイルパス (a photo keeps the extension it was added with)
+                                string filePath = new[] { ".jpg", ".png", ".bmp" }.Select(x => imagePath + @"\" + line_text[HEADER_NUMB].ToString() + x).FirstOrDefault(File.Exists);
                                 if (File.Exists(filePath))
                                 {
                                     try
                                     {
+                                        // The image is copied into a new Bitmap, so the grid does not
+                                        // need the stream after it is closed.
                                         using (FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read))
+                                        using (Image loaded = Image.FromStream(fs))
                                         {
-                                            Image img = Image.FromStream(fs);
+                                            Image img = new Bitmap(loaded);
                                             // Every loaded row starts with its export check on.
                                             int newRowIndex = dataGridView1.Rows.Add(
                                                 true,
@@ -412,13 +414,14 @@ namespace QuataRen
                                     }
                                     catch (FileNotFoundException)
                                     {
-                                        // A row whose photo file exists but cannot be read as an
-                                        // image is not added to the grid at all.
                                         continue;
                                     }
                                     catch (Exception ex)
                                     {
-                                        continue;
+                                        // A photo file that cannot be read as an image leaves the
+                                        // row without a photo.
+                                        dataGridView1.Rows.Add(true, line_text[HEADER_NUMB], line_text[HEADER_NAME], line_text[HEADER_DATE], line_text[HEADER_KIND],
+                                            line_text[HEADER_X1], line_text[HEADER_Y1], line_text[HEADER_H1], Lat_sdms, Lng_sdms, null);
                                     }
                                 }
                                 else
@@ -489,8 +492,8 @@ namespace QuataRen
                     {
                         using (FileStream fs = new FileStream(photoPath, FileMode.Open, FileAccess.Read))
                         {
-                            Image originalImage = Image.FromStream(fs);
-                            ImageViewerForm viewer = new ImageViewerForm(originalImage);
+                            using Image originalImage = Image.FromStream(fs);
+                            using ImageViewerForm viewer = new ImageViewerForm(originalImage);
                             viewer.ShowDialog();
                         }
                     }
@@ -611,15 +614,19 @@ namespace QuataRen
 
                     // 新しい画像でDataGridViewセルを更新
                     using (FileStream fs = new FileStream(copyPath, FileMode.Open, FileAccess.Read))
+                    using (Image loaded = Image.FromStream(fs))
                     {
-                        Image originalImage = Image.FromStream(fs);
+                        Image originalImage = new Bitmap(loaded);
                         dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Value = originalImage;
                         dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Tag = copyPath;
                     }
                 }
-                catch (IOException)
+                catch (Exception ex)
                 {
-                    // ファイルコピーエラーは無視
+                    // The old photo is already deleted, so the row is left without one.
+                    dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Value = null;
+                    dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Tag = null;
+                    new TorviRelMessageBox2(0, 1, "地上写真を読み込めませんでした。\n" + selectedFilePath + "\n" + ex.Message, "確認").ShowDialog();
                 }
             }
         }
@@ -645,6 +652,11 @@ namespace QuataRen
             if (lgmsgb.ShowDialog() == DialogResult.OK)
             {
                 string photofile = (string)dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Tag;
+                if (File.Exists(photofile) && new filecheck().IsFile_Check(photofile))
+                {
+                    new TorviRelMessageBox2(0, 1, "コピー先フォルダ内の地上写真ファイルが開かれています。ご確認ください。\n" + photofile, "確認").ShowDialog();
+                    return;
+                }
                 // 画像の取り消し
                 dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Value = null;
                 // フォルダの中の画像を削除
@@ -783,12 +795,12 @@ namespace QuataRen
             // テンプレートファイルコピー発生した名前で出力
             try
             {
-                // The template is copied over any previous output with the same name. If the copy
-                // fails, the method returns with no message.
+                // The template is copied over any previous output with the same name.
                 File.Copy(templatePath, excelPath, true);
             }
-            catch (IOException)
+            catch (IOException ex)
             {
+                new TorviRelMessageBox2(0, 1, "データ出力に失敗しました。\n" + ex.Message, "確認").ShowDialog();
                 return;
             }
 
@@ -809,8 +821,8 @@ namespace QuataRen
 
                 // テンプレートシート取得
                 Microsoft.Office.Interop.Excel.Worksheet templateSheet = wb.Sheets["フォーム"] as Microsoft.Office.Interop.Excel.Worksheet;
-                // The template must contain a sheet named フォーム. Without it the outer catch returns
-                // with no message, and finally closes Excel.
+                // The template must contain a sheet named フォーム. Without it the outer catch reports
+                // the failure, and finally closes Excel.
                 if (templateSheet == null)
                 {
                     throw new Exception("コピー元シート[フォーム]が見つかりません。");
@@ -1062,10 +1074,11 @@ namespace QuataRen
                 }
                 catch (Exception ex)
                 {
+                    throw;
                 }
 
-                // Save runs even when the CSV loop above threw, because that inner catch lets
-                // execution continue. Pages written before the failure are kept.
+                // A failure while filling reaches the outer catch, so a partly filled workbook is
+                // never saved.
                 wb.Save();
 
                 // ファイル保存に不具合があるかもしれないので、２段階目処理
@@ -1098,6 +1111,7 @@ namespace QuataRen
             }
             catch (Exception ex)
             {
+                new TorviRelMessageBox2(0, 1, "データ出力に失敗しました。\n" + ex.Message, "確認").ShowDialog();
                 return;
             }
             finally

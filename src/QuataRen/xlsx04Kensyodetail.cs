@@ -328,13 +328,13 @@ namespace QuataRen
                                 string latText = "";
                                 string lngText = "";
                                 // Latitude and longitude are computed only when X, Y and H are all
-                                // present. Otherwise N and E stay blank.
-                                if (!string.IsNullOrEmpty(values[5]) && !string.IsNullOrEmpty(values[6]) && !string.IsNullOrEmpty(values[7]))
+                                // numbers. Otherwise N and E stay blank.
+                                if (double.TryParse(values[5], out double x) && double.TryParse(values[6], out double y) && double.TryParse(values[7], out double h))
                                 {
                                     double lat = 0d;
                                     double lng = 0d;
                                     double height = 0d;
-                                    CALC_ZHY.CalcZhy.Chg_XYH_to_LLH(double.Parse(values[5]), double.Parse(values[6]), double.Parse(values[7]), out lat, out lng, out height, i_Zkei);
+                                    CALC_ZHY.CalcZhy.Chg_XYH_to_LLH(x, y, h, out lat, out lng, out height, i_Zkei);
 
                                     // Decimal degrees to degrees, minutes and seconds, with
                                     // truncation toward zero. For example 35.5125 becomes 35°,
@@ -343,18 +343,20 @@ namespace QuataRen
                                     int deg = (int)lat;
                                     int min = (int)((lat - deg) * 60d);
                                     double sec = ((lat - deg) * 60d - min) * 60d;
+                                    // Seconds that round to 60 carry into the minutes, and 60 minutes into the degrees.
+                                    if (Math.Round(sec, 5) >= 60) { sec = 0; min++; if (min == 60) { min = 0; deg++; } }
                                     latText = deg.ToString("00") + "°" + min.ToString("00") + "’" + sec.ToString("00.00000") + "″";
 
                                     deg = (int)lng;
                                     min = (int)((lng - deg) * 60d);
                                     sec = ((lng - deg) * 60d - min) * 60d;
+                                    if (Math.Round(sec, 5) >= 60) { sec = 0; min++; if (min == 60) { min = 0; deg++; } }
                                     lngText = deg.ToString("000") + "°" + min.ToString("00") + "’" + sec.ToString("00.00000") + "″";
                                 }
 
-                                // Only a .jpg named after the point number is found here. A photo
-                                // attached with another extension is not reloaded when the form
-                                // reopens.
-                                string photoPath = imagePath + "\\" + values[1] + ".jpg";
+                                // The photo is named after the point number, with the extension
+                                // it was attached with.
+                                string photoPath = new[] { ".jpg", ".png", ".bmp" }.Select(x => imagePath + "\\" + values[1] + x).FirstOrDefault(File.Exists);
                                 if (File.Exists(photoPath))
                                 {
                                     try
@@ -368,14 +370,14 @@ namespace QuataRen
                                         {
                                             Image photo = new Bitmap(loaded);
                                             // Every row starts ticked. If the photo fails to load,
-                                            // the catch below drops the whole row, not just the
-                                            // picture.
+                                            // the catch below lists the row without it.
                                             int rowIndex = dataGridView1.Rows.Add(new object[] { true, values[1], values[2], values[3], values[4], values[5], values[6], values[7], latText, lngText, photo });
                                             dataGridView1.Rows[rowIndex].Cells[HEADER_PHOTO].Tag = photoPath;
                                         }
                                     }
                                     catch (Exception)
                                     {
+                                        dataGridView1.Rows.Add(new object[] { true, values[1], values[2], values[3], values[4], values[5], values[6], values[7], latText, lngText, null });
                                     }
                                 }
                                 else
@@ -423,9 +425,11 @@ namespace QuataRen
                     {
                         using (FileStream stream = new FileStream(photoPath, FileMode.Open, FileAccess.Read))
                         {
-                            // The stream is disposed when the viewer closes, which is after
-                            // ShowDialog returns.
-                            new ImageViewerForm(Image.FromStream(stream)).ShowDialog();
+                            // The stream, the image and the viewer are disposed when the viewer
+                            // closes, which is after ShowDialog returns.
+                            using Image image = Image.FromStream(stream);
+                            using ImageViewerForm viewer = new ImageViewerForm(image);
+                            viewer.ShowDialog();
                         }
                     }
                 }
@@ -516,8 +520,8 @@ namespace QuataRen
                     // removed rather than relying on the overwrite in File.Copy.
                     File.Delete(destPath);
                 }
-                // If the Style_04 folder does not exist, File.Copy throws an IOException, which is
-                // swallowed, and the row keeps no photo.
+                // If the copy fails or the file is no image, the row is left with no photo and the
+                // user is told.
                 destPath = imagePath + "\\" + dataGridView1.Rows[clickedeRowIndex].Cells[1].Value?.ToString() + extension;
                 try
                 {
@@ -530,8 +534,11 @@ namespace QuataRen
                         dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Tag = destPath;
                     }
                 }
-                catch (IOException)
+                catch (Exception ex)
                 {
+                    dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Value = null;
+                    dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Tag = null;
+                    new TorviRelMessageBox2(0, 1, "地上写真を読み込めませんでした。\n" + sourcePath + "\n" + ex.Message, "確認").ShowDialog();
                 }
             }
         }
@@ -550,6 +557,11 @@ namespace QuataRen
             if (new TorviRelMessageBox2(1, 0, "点番号 [" + dataGridView1.Rows[clickedeRowIndex].Cells[1].Value?.ToString() + "]の地上写真情報を削除します。\nよろしいですか？", "確認").ShowDialog() == DialogResult.OK)
             {
                 string photoPath = (string)dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Tag;
+                if (File.Exists(photoPath) && new filecheck().IsFile_Check(photoPath))
+                {
+                    new TorviRelMessageBox2(0, 1, "コピー先フォルダ内の地上写真ファイルが開かれています。ご確認ください。\n" + photoPath, "確認").ShowDialog();
+                    return;
+                }
                 dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Value = null;
                 if (File.Exists(photoPath))
                 {
@@ -664,8 +676,9 @@ namespace QuataRen
             {
                 File.Copy(templatePath, outputPath, true);
             }
-            catch (IOException)
+            catch (IOException ex)
             {
+                new TorviRelMessageBox2(0, 1, "データ出力に失敗しました。\n" + ex.Message, "確認").ShowDialog();
                 return;
             }
 
@@ -845,8 +858,8 @@ namespace QuataRen
 
                                     ((Excel._Worksheet)sheet).Protect(ProtectPassword, true, true, true);
                                 }
-                                // Any exception inside this block is swallowed, and the workbook
-                                // is still saved with the pages completed so far.
+                                // Any exception inside this block ends the export with a
+                                // message, and the workbook is not saved.
                                 pointsOnSheet++;
                             }
                             lineNo++;
@@ -866,10 +879,11 @@ namespace QuataRen
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
 
-                // Save runs outside the inner try, so a partial export is still written. If Save
-                // throws, the outer catch skips the completion message.
+                // A failure while filling reaches the outer catch, so a partial export is never
+                // saved. If Save throws, the outer catch skips the completion message.
                 workbook.Save();
                 try
                 {
@@ -891,8 +905,9 @@ namespace QuataRen
                 {
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                new TorviRelMessageBox2(0, 1, "データ出力に失敗しました。\n" + ex.Message, "確認").ShowDialog();
             }
             finally
             {

@@ -194,8 +194,9 @@ namespace QuataRen
                 // previous report survives. On an IOException the click ends without a message.
                 File.Copy(inputFile, outputFile, true);
             }
-            catch (IOException)
+            catch (IOException ex)
             {
+                new TorviRelMessageBox2(0, 1, "データ出力に失敗しました。\n" + ex.Message, "確認").ShowDialog();
                 return;
             }
 
@@ -447,6 +448,8 @@ namespace QuataRen
                                 // example 35.5 gives 35, 30 and 0, shown as 35°30’00.00000″.
                                 int m = (int)((x - h) * 60);
                                 double s1 = (((x - h) * 60) - m) * 60;
+                                // Seconds that round to 60 carry into the minutes, and 60 minutes into the degrees.
+                                if (Math.Round(s1, 5) >= 60) { s1 = 0; m++; if (m == 60) { m = 0; h++; } }
                                 xlSheetNew.Cells[HEADER_DY + RecordCount, 4] = h.ToString("00") +"°"+ m.ToString("00") +"’"+ s1.ToString("00.00000") +"″";
 
 
@@ -455,6 +458,7 @@ namespace QuataRen
                                 h = (int)y;
                                 m = (int)((y - h) * 60);
                                 s1 = (((y - h) * 60) - m) * 60;
+                                if (Math.Round(s1, 5) >= 60) { s1 = 0; m++; if (m == 60) { m = 0; h++; } }
                                 xlSheetNew.Cells[HEADER_DY + RecordCount, 10] = h.ToString("000") +"°"+ m.ToString("00") +"’"+ s1.ToString("00.00000") +"″";
 
                             }
@@ -488,7 +492,7 @@ namespace QuataRen
                 }
                 catch (Exception)
                 {
-                    //テスト用
+                    throw;
                 }
 
 
@@ -631,10 +635,11 @@ namespace QuataRen
 
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Any failure during the export ends the click with no message. The finally block
+                // Any failure during the export ends the click with a message. The finally block
                 // below then closes Excel.
+                new TorviRelMessageBox2(0, 1, "データ出力に失敗しました。\n" + ex.Message, "確認").ShowDialog();
                 return;
             }
             finally

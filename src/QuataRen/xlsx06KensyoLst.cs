@@ -105,11 +105,12 @@ namespace QuataRen
             try
             {
                 // The template is copied over any earlier output, so each export starts from a
-                // clean form. An IOException here ends the export with no message.
+                // clean form. An IOException here ends the export with a message.
                 System.IO.File.Copy(filePath, SaveFile, true);
             }
             catch (System.IO.IOException err)
             {
+                new TorviRelMessageBox2(0, 1, "データ出力に失敗しました。\n" + err.Message, "確認").ShowDialog();
                 return;
             }
             Microsoft.Office.Interop.Excel.Application xlApp = null;
@@ -250,9 +251,8 @@ namespace QuataRen
                         {
                             //CSVの各行をカンマ区切りで配列格納
                             String[] field = line.Split(',');
-                            // A row with fewer than 8 fields throws on indexing. The inner catch
-                            // then stops reading, so the remaining points are not written and the
-                            // template sheet is not deleted.
+                            // A row with fewer than 8 fields throws on indexing. The export then
+                            // stops with a message, and the workbook is not saved.
                             List<string> items = new List<string>();
                             items.AddRange(field);
                             // The first CSV line is skipped as a header. Only rows whose first
@@ -320,6 +320,8 @@ namespace QuataRen
                                     int Lat_Deg_Int = (int)OutLat;
                                     int Lat_Min_Int = (int)((OutLat - Lat_Deg_Int) * 60);
                                     Double Lat_Sec_Double = ((OutLat - Lat_Deg_Int) * 60 - Lat_Min_Int) * 60;
+                                    // Seconds that round to 60 carry into the minutes, and 60 minutes into the degrees.
+                                    if (Math.Round(Lat_Sec_Double, 5) >= 60) { Lat_Sec_Double = 0; Lat_Min_Int++; if (Lat_Min_Int == 60) { Lat_Min_Int = 0; Lat_Deg_Int++; } }
                                     // Latitude is padded to two degree digits and longitude to
                                     // three, for example 139°45’12.34567″.
                                     newsheet.Cells[HEADER_DY + j, 4] = Lat_Deg_Int.ToString("00") + "°" + Lat_Min_Int.ToString("00") + "’" + Lat_Sec_Double.ToString("00.00000") + "″";
@@ -327,6 +329,7 @@ namespace QuataRen
                                     Lat_Deg_Int = (int)OutLon;
                                     Lat_Min_Int = (int)((OutLon - Lat_Deg_Int) * 60);
                                     Lat_Sec_Double = ((OutLon - Lat_Deg_Int) * 60 - Lat_Min_Int) * 60;
+                                    if (Math.Round(Lat_Sec_Double, 5) >= 60) { Lat_Sec_Double = 0; Lat_Min_Int++; if (Lat_Min_Int == 60) { Lat_Min_Int = 0; Lat_Deg_Int++; } }
                                     newsheet.Cells[HEADER_DY + j, HEADER_H2] = Lat_Deg_Int.ToString("000") + "°" + Lat_Min_Int.ToString("00") + "’" + Lat_Sec_Double.ToString("00.00000") + "″";
                                 }
                                 //--------ここまで緯度経度算出処理------------
@@ -348,6 +351,7 @@ namespace QuataRen
                 }
                 catch (Exception ex)
                 {
+                    throw;
                 }
 
                 #region　指定範囲以外保護 ＋ 透かし
@@ -474,6 +478,7 @@ namespace QuataRen
             }
             catch (Exception e1)
             {
+                new TorviRelMessageBox2(0, 1, "データ出力に失敗しました。\n" + e1.Message, "確認").ShowDialog();
                 return;
             }
             finally

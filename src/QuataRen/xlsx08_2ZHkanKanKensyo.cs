@@ -177,9 +177,10 @@ namespace QuataRen
                 // template.
                 File.Copy(strSrcFile, strDstFile, true);
             }
-            catch (IOException)
+            catch (IOException ex)
             {
                 // 他のプロセスで使用中のため、ファイル "***.***" はコピーできません。
+                new TorviRelMessageBox2(0, 1, "データ出力に失敗しました。\n" + ex.Message, "確認").ShowDialog();
                 return;
             }
 
@@ -247,8 +248,8 @@ namespace QuataRen
                 Excel.Worksheet oFirstSheet = oSheet;
                 oFirstSheet.Activate();
 
-                // Any error while reading or filling ends this block silently. The pages filled so
-                // far, and possibly the template sheet, are still saved below.
+                // Any error while reading or filling ends the export with a message, and the
+                // workbook is not saved.
                 try
                 {
                     using (var reader = new StreamReader(strListKensyo))
@@ -491,6 +492,7 @@ namespace QuataRen
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
 
                 // エクセル評価版にサンプルを追加する。
@@ -586,8 +588,9 @@ namespace QuataRen
                 return;
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                new TorviRelMessageBox2(0, 1, "データ出力に失敗しました。\n" + ex.Message, "確認").ShowDialog();
                 return;
             }
             finally

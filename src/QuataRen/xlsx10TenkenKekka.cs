@@ -97,8 +97,9 @@ namespace QuataRen
                 // Passing true overwrites a report left by an earlier run.
                 File.Copy(inf_path, outf_path, true);
             }
-            catch (System.IO.IOException)
+            catch (System.IO.IOException ex)
             {
+                new TorviRelMessageBox2(0, 1, "データ出力に失敗しました。\n" + ex.Message, "確認").ShowDialog();
                 return;
             }
 
@@ -277,10 +278,11 @@ namespace QuataRen
                 return; //正常終了
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Any Excel failure ends the click with no message. The finally block still closes
+                // Any Excel failure ends the click with a message. The finally block still closes
                 // Excel so no hidden instance is left.
+                new TorviRelMessageBox2(0, 1, "データ出力に失敗しました。\n" + ex.Message, "確認").ShowDialog();
                 return; //異常終了
             }
             finally

@@ -60,8 +60,7 @@ namespace QuataRen.Tests
         {
             var grid = Grid(form);
             int column = grid.Columns.Cast<DataGridViewColumn>().Single(c => c.HeaderText == point).Index;
-            typeof(DataGridView).GetMethod("OnCellMouseDown", BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(grid, new object[] { new DataGridViewCellMouseEventArgs(column, 0, 5, 5, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0)) });
+            Ui.MouseDown(grid, column, 0, MouseButtons.Right);
             var menu = Ui.Get<System.ComponentModel.IContainer>(form, "components").Components.OfType<ContextMenuStrip>().Single();
             Ui.Handler = dialog =>
             {
@@ -70,10 +69,7 @@ namespace QuataRen.Tests
                     Ui.Get<Button>(titleSel, "button1").PerformClick();
                     return true;
                 }
-                if (dialog.GetType().Name != "DialogForm") return false;
-                Ui.All(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = Path.Combine(Record.Dir(No), "heights.csv");
-                Ui.All(dialog).OfType<Button>().Single(b => b.Text == "Open").PerformClick();
-                return true;
+                return Ui.ChooseFile(dialog, Path.Combine(Record.Dir(No), "heights.csv"));
             };
             menu.Items.Cast<ToolStripItem>().Single(i => i.Text == "張込").PerformClick();
             Ui.Handler = null;
@@ -111,6 +107,27 @@ namespace QuataRen.Tests
                 Assert.Equal("10.003", Cell(form, 5, "P1"));
                 Assert.Equal("0.0019", Cell(form, 6, "P1"));
                 Assert.Equal(0, Cell(form, 3, "K1"));
+            });
+        }
+
+        [Fact]
+        public void ImportReportsAListLineItCannotReadAndPutSkipsAShortLine()
+        {
+            PrepareRecord();
+            Record.PointList(No, "SLAMListHyotei.csv", "True,1,P1,2024/01/01,球体標識,100,200,10.000,100.03,200.04,10.01,0.03,0.04,0.01", "True,9,Q");
+            Record.PointList(No, "SLAMListKensyo.csv", "True,8,R");
+            Record.Write(No, "heights.csv", "X,Y,Z\r\n1,1,10.001\r\n2,2\r\n3,3,10.003\r\n");
+            Ui.Run(() =>
+            {
+                var form = new xlsx01SeidoSeinoKiroku(No, false);
+                Ui.Click(form, "button_Hyotei");
+                Assert.Contains(Ui.Messages, m => m.Contains("標定点情報を読み込めませんでした"));
+                Ui.Click(form, "button_Kensyo");
+                Assert.Contains(Ui.Messages, m => m.Contains("検証点情報を読み込めませんでした"));
+                PutHeights(form, "P1");
+                Assert.Equal(2, Cell(form, 3, "P1"));
+                Assert.Equal("10.003", Cell(form, 8, "P1"));
+                Assert.Equal("10.002", Cell(form, 5, "P1"));
             });
         }
 
@@ -174,6 +191,17 @@ namespace QuataRen.Tests
                     Assert.Equal(3, sheet.Cell(4, 42).GetDouble());
                     Assert.Equal(1, sheet.Cell(5, 42).GetDouble());
                     Assert.Equal(0.006, sheet.Cell(5, 31).GetDouble(), 3);       // the fourth difference
+                }
+
+                // -0.01 to 0.06 by 0.01 is seven bins, although 0.07 / 0.01 is a hair under 7 in binary.
+                Ui.Get<NumericUpDown>(form, "numericUpDownMin").Value = -0.01M;
+                Ui.Get<NumericUpDown>(form, "numericUpDownMax").Value = 0.06M;
+                Ui.Get<NumericUpDown>(form, "numericUpDownPich").Value = 0.01M;
+                using (var book = ReportTests.Output(form, "【様式第１】LidarSLAM測量システム精度・性能試験記録_(一).xlsx"))
+                {
+                    var sheet = book.Worksheet("様式第１_P1");
+                    Assert.Equal("0.050～0.060", sheet.Cell(8, 41).GetString());
+                    Assert.Equal(4, sheet.Cell(3, 42).GetDouble());
                 }
             });
         }

@@ -109,6 +109,60 @@ namespace QuataRen.Tests
         }
 
         [Theory]
+        [InlineData("xlsx03Hyoteidetail", "SLAMListHyotei.csv", "Style_03")]
+        [InlineData("xlsx04Kensyodetail", "SLAMListKensyo.csv", "Style_04")]
+        public void DetailFormPhotosKeepTheirTypeOpenFromAnyFolderAndAreKeptWhileOpenOrLeftOutWhenUnreadable(string form, string list, string folder)
+        {
+            Record.Prepare(4);
+            Record.Write(4, "QuataRen.ini", string.Format(Settings, "四"));
+            Record.PointList(4, list, Origin);
+            string photo = Path.Combine(Record.Dir(4), folder, "1.png");
+            using (var bitmap = new System.Drawing.Bitmap(40, 30))
+                bitmap.Save(photo, System.Drawing.Imaging.ImageFormat.Png);
+            File.WriteAllText(Path.Combine(Record.Dir(4), "memo.jpg"), "not an image");
+            Ui.Run(() =>
+            {
+                var window = (Form)Activator.CreateInstance(typeof(TitleSel).Assembly.GetType("QuataRen." + form), 4, false);
+                window.Show();
+                var grid = Ui.Get<DataGridView>(window, "dataGridView1");
+                var menu = Ui.Get<ContextMenuStrip>(window, "headerMenu");
+                Assert.NotNull(grid.Rows[0].Cells[10].Value);
+                Assert.EndsWith("1.png", (string)grid.Rows[0].Cells[10].Tag);
+
+                // A left click on the photo opens the viewer, also when the current folder is another.
+                bool viewed = false;
+                Ui.Handler = dialog => dialog is ImageViewerForm && (viewed = true) && Close(dialog);
+                string current = Environment.CurrentDirectory;
+                Environment.CurrentDirectory = Path.GetTempPath();
+                try { Ui.MouseDown(grid, 10, 0, MouseButtons.Left); }
+                finally { Environment.CurrentDirectory = current; }
+                Assert.True(viewed);
+
+                // 削除 while another program holds the photo open keeps it.
+                Ui.Handler = null;
+                Ui.MouseDown(grid, 1, 0, MouseButtons.Right);
+                using (new FileStream(photo, FileMode.Open, FileAccess.Read, FileShare.Read))
+                    menu.Items.Cast<ToolStripItem>().Single(i => i.Text == "地上写真/削除").PerformClick();
+                Assert.Contains(Ui.Messages, m => m.Contains("地上写真ファイルが開かれています"));
+                Assert.True(File.Exists(photo));
+                Assert.NotNull(grid.Rows[0].Cells[10].Value);
+
+                // A file that is no image is refused, and the row is left without a photo.
+                Ui.Handler = dialog => Ui.ChooseFile(dialog, Path.Combine(Record.Dir(4), "memo.jpg"));
+                menu.Items.Cast<ToolStripItem>().Single(i => i.Text == "地上写真/追加変更").PerformClick();
+                Assert.Contains(Ui.Messages, m => m.Contains("地上写真を読み込めませんでした"));
+                Assert.Null(grid.Rows[0].Cells[10].Value);
+                Assert.Null(grid.Rows[0].Cells[10].Tag);
+            });
+        }
+
+        private static bool Close(Form dialog)
+        {
+            dialog.Close();
+            return true;
+        }
+
+        [Theory]
         [InlineData("xlsx05HyoteiLst", "SLAMListHyotei.csv", "【様式第５】標定点成果表_(五).xlsx", "様式第５")]
         [InlineData("xlsx06KensyoLst", "SLAMListKensyo.csv", "【様式第６】検証点成果表_(五).xlsx", "様式第６")]
         public void ResultListsConvertToLatitudeLongitudeInTheChosenZoneAndPageAfter19Points(string form, string list, string report, string page)
@@ -181,6 +235,55 @@ namespace QuataRen.Tests
                     Assert.Equal("第一経路", sheet.Cell(9, 7).GetString());
                 }
             });
+        }
+
+        [Theory]
+        [InlineData("xlsx03Hyoteidetail", "SLAMListHyotei.csv")]
+        [InlineData("xlsx04Kensyodetail", "SLAMListKensyo.csv")]
+        [InlineData("xlsx05HyoteiLst", "SLAMListHyotei.csv")]
+        [InlineData("xlsx06KensyoLst", "SLAMListKensyo.csv")]
+        [InlineData("ControlPointAccuracyForm", "SLAMListHyotei.csv")]
+        [InlineData("xlsx08_2ZHkanKanKensyo", "SLAMListKensyo.csv")]
+        [InlineData("xlsx01SeidoSeinoKiroku", "SLAMListHyotei.csv")]
+        [InlineData("xlsx01SeidoSeinoKiroku", "SLAMListKensyo.csv")]
+        public void APointThatIsNotANumberStopsTheOutputWithAMessage(string form, string list)
+        {
+            Record.Prepare(7);
+            Record.Write(7, "QuataRen.ini", string.Format(Settings, "誤"));
+            Record.PointList(7, list, Origin, "True,2,P2,2024/01/01,球体,abc,abc,abc,abc,abc,abc,abc,abc,abc");
+            Ui.Run(() => Ui.Click((Form)Activator.CreateInstance(typeof(TitleSel).Assembly.GetType("QuataRen." + form), 7, false), "Output"));
+            Assert.Contains(Ui.Messages, m => m.Contains("データ出力に失敗しました"));
+            Assert.DoesNotContain(Ui.Messages, m => m.Contains("データ出力完了"));
+        }
+
+        [Theory]
+        [InlineData("xlsx01SeidoSeinoKiroku", "【様式第１】LidarSLAM測量システム精度・性能試験記録.xlsx")]
+        [InlineData("xlsx03Hyoteidetail", "【様式第３】標定点明細表.xlsx")]
+        [InlineData("xlsx04Kensyodetail", "【様式第４】検証点明細表.xlsx")]
+        [InlineData("xlsx10TenkenKekka", "【様式第１０】点検測量結果精度管理表.xlsx")]
+        public void ATemplateWithoutItsFormSheetIsReported(string form, string template)
+        {
+            Record.Prepare(7);
+            Record.Write(7, "QuataRen.ini", string.Format(Settings, "型"));
+            Record.PointList(7, "SLAMListHyotei.csv", Origin);
+            Record.PointList(7, "SLAMListKensyo.csv", Origin);
+            string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", template);
+            File.Move(path, path + ".kept");
+            try
+            {
+                using (var book = new XLWorkbook())
+                {
+                    book.AddWorksheet("表紙");
+                    book.SaveAs(path);
+                }
+                Ui.Run(() => Ui.Click((Form)Activator.CreateInstance(typeof(TitleSel).Assembly.GetType("QuataRen." + form), 7, false), "Output"));
+            }
+            finally
+            {
+                File.Delete(path);
+                File.Move(path + ".kept", path);
+            }
+            Assert.Contains(Ui.Messages, m => m.Contains("データ出力に失敗しました"));
         }
 
         [Fact]

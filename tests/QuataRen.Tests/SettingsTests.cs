@@ -54,6 +54,18 @@ namespace QuataRen.Tests
         }
 
         [Fact]
+        public void BasicSettingsOpenWhenTheDeviceListIsEmptyOrShorterThanTheStoredDevice()
+        {
+            Record.Prepare(24);
+            File.WriteAllText(Path.Combine(Record.Dir(24), "SLAMDevice.csv"), "No,機器名\r\n", Encoding.GetEncoding(932));
+            Ui.Run(() => Assert.Equal(-1, Ui.Get<ComboBox>(new QuataRenBasic(24, false), "comboBox_Device").SelectedIndex));
+
+            File.WriteAllText(Path.Combine(Record.Dir(24), "SLAMDevice.csv"), "No,機器名\r\n1,機器A\r\n2,機器B\r\n", Encoding.GetEncoding(932));
+            Record.Write(24, "QuataRen.ini", "[QuataRen]\r\nDevice_Int=5\r\nDevice=機器B\r\n");
+            Ui.Run(() => Assert.Equal("機器B", Ui.Get<ComboBox>(new QuataRenBasic(24, false), "comboBox_Device").Text));
+        }
+
+        [Fact]
         public void BasicSettingsReachTheReportsTitleHeaderFileNameAndZone()
         {
             Record.Prepare(22);
@@ -98,7 +110,7 @@ namespace QuataRen.Tests
         {
             Record.Prepare(23);
             File.WriteAllText(Path.Combine(Record.Dir(23), "points.csv"), "点番号,名称,X,Y,標高\r\n1,A,10.5,20.5,3.25\r\n", Encoding.GetEncoding(932));
-            File.WriteAllText(Path.Combine(Record.Dir(23), "points.sim"), "G00,01,test\r\nA01,1,P1,100.0,200.0,10.0,\r\nA01,2,P2,101.0,201.0,11.0,\r\n", Encoding.GetEncoding(932));
+            File.WriteAllText(Path.Combine(Record.Dir(23), "points.sim"), "G00,01,test\r\nA01,1,P1,100.0,200.0,10.0,\r\nA01,2,P2,101.0,201.0,11.0,\r\nA01,3,P3\r\n", Encoding.GetEncoding(932));
             Ui.Run(() =>
             {
                 var form = new TitleSel(Path.Combine(Record.Dir(23), "points.csv"), 23);
@@ -112,7 +124,8 @@ namespace QuataRen.Tests
                 Ui.Click(form, "button1");
 
                 var sima = new TitleSel(Path.Combine(Record.Dir(23), "points.sim"), 23);
-                Assert.Equal(3, Ui.Get<DataGridView>(sima, "dataGridView1").Rows.Count);
+                Assert.Equal(4, Ui.Get<DataGridView>(sima, "dataGridView1").Rows.Count);
+                Assert.Equal("P3", Ui.Get<DataGridView>(sima, "dataGridView1").Rows[3].Cells[2].Value);
                 Assert.False(Ui.Get<NumericUpDown>(sima, "numericUpDown1").Enabled);
             });
             string ini = Ini(23, "TitleSel.ini");

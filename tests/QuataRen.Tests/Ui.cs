@@ -103,6 +103,22 @@ namespace QuataRen.Tests
             }
         }
 
+        /// <summary>Presses a mouse button on a cell of a grid, as a user would.</summary>
+        public static void MouseDown(DataGridView grid, int column, int row, MouseButtons button)
+        {
+            typeof(DataGridView).GetMethod("OnCellMouseDown", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(grid, new object[] { new DataGridViewCellMouseEventArgs(column, row, 5, 5, new MouseEventArgs(button, 1, 5, 5, 0)) });
+        }
+
+        /// <summary>Answers a file dialog with the given path; false for any other box.</summary>
+        public static bool ChooseFile(Form dialog, string path)
+        {
+            if (dialog.GetType().Name != "DialogForm") return false;
+            All(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+            All(dialog).OfType<Button>().Single(b => b.Text == "Open").PerformClick();
+            return true;
+        }
+
         /// <summary>Shows the form and clicks its button, as a user would.</summary>
         public static void Click(Form form, string buttonField)
         {
