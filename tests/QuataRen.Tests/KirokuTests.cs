@@ -203,6 +203,11 @@ namespace QuataRen.Tests
                     Assert.Equal("0.050～0.060", sheet.Cell(8, 41).GetString());
                     Assert.Equal(4, sheet.Cell(3, 42).GetDouble());
                 }
+
+                // A point count beyond the heights in the table stops the output with a message.
+                Grid(form).Rows[3].Cells[1].Value = 10;
+                Ui.Click(form, "Output");
+                Assert.Contains(Ui.Messages, m => m.Contains("データ出力に失敗しました"));
             });
         }
     }
