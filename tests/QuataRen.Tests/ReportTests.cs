@@ -15,6 +15,12 @@ namespace QuataRen.Tests
             return new XLWorkbook(path);
         }
 
+        /// <summary>The form of that name on the record, restricted, as the start creates it.</summary>
+        internal static Form Open(string form, int no)
+        {
+            return (Form)Activator.CreateInstance(typeof(TitleSel).Assembly.GetType("QuataRen." + form), no, false);
+        }
+
         internal static void AssertRestricted(XLWorkbook book, params string[] pages)
         {
             Assert.Equal(pages, book.Worksheets.Select(s => s.Name).ToArray());
@@ -92,7 +98,7 @@ namespace QuataRen.Tests
             Photo(3, folder, "1.jpg");
             Ui.Run(() =>
             {
-                var window = (Form)Activator.CreateInstance(typeof(TitleSel).Assembly.GetType("QuataRen." + form), 3, false);
+                var window = Open(form, 3);
                 using (var book = Output(window, report))
                 {
                     Assert.Equal(new[] { page }, book.Worksheets.Select(w => w.Name).ToArray());
@@ -122,7 +128,7 @@ namespace QuataRen.Tests
             File.WriteAllText(Path.Combine(Record.Dir(4), "memo.jpg"), "not an image");
             Ui.Run(() =>
             {
-                var window = (Form)Activator.CreateInstance(typeof(TitleSel).Assembly.GetType("QuataRen." + form), 4, false);
+                var window = Open(form, 4);
                 window.Show();
                 var grid = Ui.Get<DataGridView>(window, "dataGridView1");
                 var menu = Ui.Get<ContextMenuStrip>(window, "headerMenu");
@@ -172,7 +178,7 @@ namespace QuataRen.Tests
             Record.PointList(5, list, Enumerable.Repeat(Origin, 20).ToArray());
             Ui.Run(() =>
             {
-                var window = (Form)Activator.CreateInstance(typeof(TitleSel).Assembly.GetType("QuataRen." + form), 5, false);
+                var window = Open(form, 5);
                 using (var book = Output(window, report))
                 {
                     AssertRestricted(book, page + "_P1", page + "_P2");
@@ -251,7 +257,7 @@ namespace QuataRen.Tests
             Record.Prepare(7);
             Record.Write(7, "QuataRen.ini", string.Format(Settings, "誤"));
             Record.PointList(7, list, Origin, "True,2,P2,2024/01/01,球体,abc,abc,abc,abc,abc,abc,abc,abc,abc");
-            Ui.Run(() => Ui.Click((Form)Activator.CreateInstance(typeof(TitleSel).Assembly.GetType("QuataRen." + form), 7, false), "Output"));
+            Ui.Run(() => Ui.Click(Open(form, 7), "Output"));
             Assert.Contains(Ui.Messages, m => m.Contains("データ出力に失敗しました"));
             Assert.DoesNotContain(Ui.Messages, m => m.Contains("データ出力完了"));
         }
@@ -276,7 +282,7 @@ namespace QuataRen.Tests
                     book.AddWorksheet("表紙");
                     book.SaveAs(path);
                 }
-                Ui.Run(() => Ui.Click((Form)Activator.CreateInstance(typeof(TitleSel).Assembly.GetType("QuataRen." + form), 7, false), "Output"));
+                Ui.Run(() => Ui.Click(Open(form, 7), "Output"));
             }
             finally
             {

@@ -20,7 +20,7 @@ namespace QuataRen.Tests
             {
                 foreach (string name in names)
                 {
-                    var form = (Form)Activator.CreateInstance(typeof(TitleSel).Assembly.GetType("QuataRen." + name), 1, false);
+                    var form = ReportTests.Open(name, 1);
                     form.Show();
                     Application.DoEvents();
                     Assert.NotNull(form.Icon);
