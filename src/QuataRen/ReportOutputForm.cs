@@ -3,9 +3,7 @@ using System.Windows.Forms;
 using Microsoft.Office.Interop.Excel;
 using System.IO;
 using ExcelApplication = Microsoft.Office.Interop.Excel.Application;
-using WorkSheet = Microsoft.Office.Interop.Excel._Worksheet;
 using System.Reflection;
-using xl = Microsoft.Office.Interop.Excel;
 using Common;
 
 namespace QuataRen
@@ -39,25 +37,25 @@ namespace QuataRen
       string execDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
       string mydocufolder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
       string fileIniPath = mydocufolder + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\QuataRen.ini";
-      string file_pattn = execDir + "\\Data\\【様式第９】点密度点検精度管理表.xlsx";
+      string templateFile = execDir + "\\Data\\【様式第９】点密度点検精度管理表.xlsx";
       string sagyo = IniFileReader.ReadValue("QuataRen", "Sagyo", "", fileIniPath);
-      string file_dir = mydocufolder + "\\【様式第９】点密度点検精度管理表(" + sagyo + ").xlsx";
+      string outputFile = mydocufolder + "\\【様式第９】点密度点検精度管理表(" + sagyo + ").xlsx";
 
       //開こうとしているファイルのACTIVE確認
-      if ((new System.IO.FileInfo(file_dir)).Exists)
+      if ((new System.IO.FileInfo(outputFile)).Exists)
       {
         // If the earlier output is still open, overwriting it would fail, so the user is warned
         // and nothing is written.
-        if (new filecheck().IsFile_Check(file_dir))
+        if (new filecheck().IsFile_Check(outputFile))
         {
-          new TorviRelMessageBox2(0, 1, "出力先のファイルが開かれています。ご確認ください。（出力先：マイドキュメント）\n" + file_dir, "確認").ShowDialog();
+          new TorviRelMessageBox2(0, 1, "出力先のファイルが開かれています。ご確認ください。（出力先：マイドキュメント）\n" + outputFile, "確認").ShowDialog();
           return;
         }
       }
 
       try {
         //雛形コピー
-        File.Copy(file_pattn, file_dir, true);
+        File.Copy(templateFile, outputFile, true);
       }
       catch (System.IO.IOException ex) {
         //System.IO.IOException を catch　保存先ファイルが読み取り専用、または開かれている場合に出る
@@ -81,7 +79,7 @@ namespace QuataRen
       try
       {
         excelApp = new ExcelApplication { Visible = false };//Excel動かさない
-        book = excelApp.Workbooks.Open(file_dir); // Excelを開く
+        book = excelApp.Workbooks.Open(outputFile); // Excelを開く
         var formSheet1 = book.Sheets["フォーム"] as _Worksheet; //雛形のシートをフォーム名で認識
 
         if (formSheet1 == null) //　フォーム名のシートが無い場合の処理
@@ -125,10 +123,10 @@ namespace QuataRen
           // Width and height run from the first cell's left/top edge to the far edge of the last
           // cell, in points.
           float Xwidth = (float)(end.Left + end.Width - start.Left);     // 全体の幅
-          float Ywidth = (float)(end.Top + end.Height - start.Top);      // 全体の高さ
+          float Yheight = (float)(end.Top + end.Height - start.Top);      // 全体の高さ
 
           float Cent_X = Xstart + (Xwidth / 2);
-          float Cent_Y = Ystart + (Ywidth / 2);
+          float Cent_Y = Ystart + (Yheight / 2);
 
           Shape title = sheet1.Shapes.AddTextEffect(Microsoft.Office.Core.MsoPresetTextEffect.msoTextEffect1,
                                                     "サンプル", "ＭＳ Ｐゴシック", 100,
@@ -163,7 +161,7 @@ namespace QuataRen
           // saveFlg is set only after Close, Quit and release have succeeded; if any of them
           // throws, the finally block repeats the cleanup.
           saveFlg = true;
-          new TorviRelMessageBox3(0, 0, "データ出力完了（出力先：マイドキュメント）\n[" + file_dir + "]", file_dir).ShowDialog();
+          new TorviRelMessageBox3(0, 0, "データ出力完了（出力先：マイドキュメント）\n[" + outputFile + "]", outputFile).ShowDialog();
 
         }
         catch (Exception)

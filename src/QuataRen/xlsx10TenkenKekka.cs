@@ -71,8 +71,7 @@ namespace QuataRen
             string inf_path = strExecPath + @"\Data\【様式第１０】点検測量結果精度管理表.xlsx";
 
             //工区番号
-            string sagyo_name;
-            sagyo_name = Common.IniFileReader.ReadValue("QuataRen", "Sagyo", "", ini_path);
+            string sagyo_name = Common.IniFileReader.ReadValue("QuataRen", "Sagyo", "", ini_path);
 
             //出力ファイルパス（新規）
 
@@ -150,7 +149,7 @@ namespace QuataRen
                 template.Move(After: wb.Sheets[wb.Sheets.Count]);
 
                 //様式第１０シートアクティブ化
-                ((Microsoft.Office.Interop.Excel.Worksheet)sheet).Activate();
+                sheet.Activate();
 
                 //地区名
                 sheet.Cells[7, 7] = chiku_name;
@@ -186,18 +185,18 @@ namespace QuataRen
                     // These are the top-left and bottom-right cells of the print area, used to
                     // find its centre in points.
                     Microsoft.Office.Interop.Excel.Range startCell =
-                        ((Worksheet)sheet).Range[sheet.PageSetup.PrintArea, Type.Missing].Cells[1, 1];
+                        sheet.Range[sheet.PageSetup.PrintArea, Type.Missing].Cells[1, 1];
                     Microsoft.Office.Interop.Excel.Range endCell =
-                        ((Worksheet)sheet).Range[sheet.PageSetup.PrintArea, Type.Missing].Cells[
-                            ((Worksheet)sheet).Range[sheet.PageSetup.PrintArea, Type.Missing].Rows.Count, ((Worksheet)sheet).Range[sheet.PageSetup.PrintArea, Type.Missing].Columns.Count];
+                        sheet.Range[sheet.PageSetup.PrintArea, Type.Missing].Cells[
+                            sheet.Range[sheet.PageSetup.PrintArea, Type.Missing].Rows.Count, sheet.Range[sheet.PageSetup.PrintArea, Type.Missing].Columns.Count];
 
                     //テキスト挿入位置算出
-                    float sx = (float)(dynamic)startCell.Left;
-                    float sy = (float)(dynamic)startCell.Top;
+                    float sx = (float)startCell.Left;
+                    float sy = (float)startCell.Top;
                     // This gives the width and height of the area. If the start cell sits at 0,0
                     // and the end cell has left 500 and width 50, then ex is 550.
-                    float ex = (float)((dynamic)endCell.Left + endCell.Width - startCell.Left);
-                    float ey = (float)((dynamic)endCell.Top + endCell.Height - startCell.Top);
+                    float ex = (float)(endCell.Left + endCell.Width - startCell.Left);
+                    float ey = (float)(endCell.Top + endCell.Height - startCell.Top);
 
                     // This is the centre of the area; with the example above, x is 275.
                     float x = sx + ex / 2f;
@@ -205,7 +204,7 @@ namespace QuataRen
 
                     //テキストボックス挿入
                     Microsoft.Office.Interop.Excel.Shape obj =
-                        ((Microsoft.Office.Interop.Excel.Shapes)sheet.Shapes).AddTextEffect(
+                        sheet.Shapes.AddTextEffect(
                         Microsoft.Office.Core.MsoPresetTextEffect.msoTextEffect1, "サンプル",
                         "ＭＳ Ｐゴシック", 100,
                         Microsoft.Office.Core.MsoTriState.msoFalse,
