@@ -52,10 +52,10 @@ namespace QuataRen
             InitializeComponent();
 
             // iniファイルの読み込み
-            string RecordDir = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
+            string MyDocuments = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
             // Each record keeps its settings in its own folder, named by the record number padded
             // to five digits, e.g. 42 gives "00042".
-            string iniPathF = RecordDir + @"\TPHD\QuataRen\" + RecordNo.ToString("D5") + @"\QuataRen.ini";
+            string iniPathF = MyDocuments + @"\TPHD\QuataRen\" + RecordNo.ToString("D5") + @"\QuataRen.ini";
 
             //他のフォームのメインメニューフォームのテキスト変更
             string SagyoName = Common.IniFileReader.ReadValue("QuataRen", "Sagyo", "", iniPathF);
@@ -66,34 +66,34 @@ namespace QuataRen
                 Text = Text + "(出力制限有り)";
             }
 
-            string value_pre;
-            string get_mntr_file;
-            string value;
+            string Keisoku_yyyy;
+            string Keisoku_MM;
+            string Keisoku_dd;
 
             //計測日
-            value_pre = Common.IniFileReader.ReadValue("XLSX08-1", "Keisoku_yyyy", "", iniPathF);
-            get_mntr_file = Common.IniFileReader.ReadValue("XLSX08-1", "Keisoku_MM", "", iniPathF);
-            value = Common.IniFileReader.ReadValue("XLSX08-1", "Keisoku_dd", "", iniPathF);
+            Keisoku_yyyy = Common.IniFileReader.ReadValue("XLSX08-1", "Keisoku_yyyy", "", iniPathF);
+            Keisoku_MM = Common.IniFileReader.ReadValue("XLSX08-1", "Keisoku_MM", "", iniPathF);
+            Keisoku_dd = Common.IniFileReader.ReadValue("XLSX08-1", "Keisoku_dd", "", iniPathF);
             // The date saved for this form is used first; if any part is missing, the test date of
             // the "XLSX01" section is used, and otherwise the picker keeps its default.
-            if (value_pre != "" && get_mntr_file != "" && value != "")
+            if (Keisoku_yyyy != "" && Keisoku_MM != "" && Keisoku_dd != "")
             {
-                dateTimePicker1.Value = new System.DateTime(int.Parse(value_pre), int.Parse(get_mntr_file), int.Parse(value));
+                dateTimePicker1.Value = new System.DateTime(int.Parse(Keisoku_yyyy), int.Parse(Keisoku_MM), int.Parse(Keisoku_dd));
             }
             else
             {
-                value_pre = Common.IniFileReader.ReadValue("XLSX01", "Test_yyyy", "", iniPathF);
-                get_mntr_file = Common.IniFileReader.ReadValue("XLSX01", "Test_MM", "", iniPathF);
-                value = Common.IniFileReader.ReadValue("XLSX01", "Test_dd", "", iniPathF);
-                if (value_pre != "" && get_mntr_file != "" && value != "")
+                Keisoku_yyyy = Common.IniFileReader.ReadValue("XLSX01", "Test_yyyy", "", iniPathF);
+                Keisoku_MM = Common.IniFileReader.ReadValue("XLSX01", "Test_MM", "", iniPathF);
+                Keisoku_dd = Common.IniFileReader.ReadValue("XLSX01", "Test_dd", "", iniPathF);
+                if (Keisoku_yyyy != "" && Keisoku_MM != "" && Keisoku_dd != "")
                 {
-                    dateTimePicker1.Value = new System.DateTime(int.Parse(value_pre), int.Parse(get_mntr_file), int.Parse(value));
+                    dateTimePicker1.Value = new System.DateTime(int.Parse(Keisoku_yyyy), int.Parse(Keisoku_MM), int.Parse(Keisoku_dd));
                 }
             }
 
             // Without the selection CSV nothing can be output, so the button is disabled for this
             // session.
-            if (!System.IO.File.Exists(RecordDir + @"\TPHD\QuataRen\" + RecordNo.ToString("D5") + @"\SLAMListHyotei.csv"))
+            if (!System.IO.File.Exists(MyDocuments + @"\TPHD\QuataRen\" + RecordNo.ToString("D5") + @"\SLAMListHyotei.csv"))
             {
                 TorviRelMessageBox msgbox_ = new TorviRelMessageBox(1, 1, "標定点選択がありません。", "確認");
                 msgbox_.ShowDialog();
@@ -134,13 +134,13 @@ namespace QuataRen
         {
             // iniファイルの読み込み
             string ResourcesPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
-            string RecordDir = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
-            string iniPathF = RecordDir + @"\TPHD\QuataRen\" + RecordNo.ToString("D5") + @"\QuataRen.ini";
+            string MyDocuments = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
+            string iniPathF = MyDocuments + @"\TPHD\QuataRen\" + RecordNo.ToString("D5") + @"\QuataRen.ini";
 
             string test_ymd = dateTimePicker1.Value.ToString("yyyy年MM月dd日");
 
             // ディレクトリ名取得
-            string csvPathF = RecordDir + @"\TPHD\QuataRen\" + RecordNo.ToString("D5") + @"\SLAMListHyotei.csv";
+            string csvPathF = MyDocuments + @"\TPHD\QuataRen\" + RecordNo.ToString("D5") + @"\SLAMListHyotei.csv";
 
             string tmpF = ResourcesPath + @"\Data\【様式第８－１】平面直角座標系への変換精度管理表.xlsx";
 
@@ -202,24 +202,22 @@ namespace QuataRen
                 #region Excel操作
                 // Excel is kept hidden; all of it is quit and released either in the normal path
                 // or in the finally block.
-                dynamic oXlsApp_ = new Microsoft.Office.Interop.Excel.Application();
-                oXlsApp_.Visible = false;  // Excelを表示しない                         
-                oXlsApp = oXlsApp_;
+                oXlsApp = new Microsoft.Office.Interop.Excel.Application();
+                oXlsApp.Visible = false;  // Excelを表示しない                         
 
                 oXlsBook = oXlsApp.Workbooks.Open(outputFile);
                 #region テンプレートのコピーから編集完了まで
                 Microsoft.Office.Interop.Excel.Worksheet template_ws = oXlsBook.Sheets["フォーム"] as Microsoft.Office.Interop.Excel.Worksheet;
                 if (template_ws == null) { throw new Exception("コピー元シート[フォーム]が見つかりません。"); }
-                dynamic template_ws_fol = template_ws;
                 // The working page is a copy of the "フォーム" sheet added at the end; the template is
                 // then moved back to the end so that the next copy lands before it and later pages
                 // keep their order.
-                template_ws_fol.Copy(After: oXlsBook.Sheets[oXlsBook.Sheets.Count]);
+                template_ws.Copy(After: oXlsBook.Sheets[oXlsBook.Sheets.Count]);
                 oXlsSheet = (Microsoft.Office.Interop.Excel.Worksheet)oXlsBook.Sheets[oXlsBook.Sheets.Count];
                 oXlsSheet.Name = "様式第８－１_P1";
-                template_ws_fol.Move(After: oXlsBook.Sheets[oXlsBook.Sheets.Count]);
+                template_ws.Move(After: oXlsBook.Sheets[oXlsBook.Sheets.Count]);
 
-                Microsoft.Office.Interop.Excel.Worksheet oXlsSheet_book = (Microsoft.Office.Interop.Excel.Worksheet)oXlsSheet;
+                Microsoft.Office.Interop.Excel.Worksheet oXlsSheet_book = oXlsSheet;
                 oXlsSheet_book.Activate();
                 #endregion
                 #endregion
@@ -232,9 +230,9 @@ namespace QuataRen
                     {
                         //読み込み用変数
                         string line;
-                        int Real = 0;
-                        int dat_ = 0;
-                        int C_pag = 1;
+                        int pageRow = 0;
+                        int lineIndex = 0;
+                        int pageNo = 1;
                         bool fillbase = true;
                         int nrow = 0;
                         double DX_MAX = 0;
@@ -267,25 +265,24 @@ namespace QuataRen
                             List<string> dataList = new List<string>();
                             dataList.AddRange(data);
                             //【標定】判定
-                            if (dat_ > 0 && string.Equals(dataList[0].ToString(), "True", StringComparison.OrdinalIgnoreCase))
+                            if (lineIndex > 0 && string.Equals(dataList[HEADER_SELT], "True", StringComparison.OrdinalIgnoreCase))
                             {
                                 //８行出力したら改ページ実施
-                                if (Real > 7)
+                                if (pageRow > 7)
                                 {
-                                    C_pag += 1;
+                                    pageNo += 1;
                                     #region テンプレートのコピーから編集完了まで
                                     template_ws = oXlsBook.Sheets["フォーム"] as Microsoft.Office.Interop.Excel.Worksheet;
                                     if (template_ws == null) { throw new Exception("コピー元シート[フォーム]が見つかりません。"); }
-                                    dynamic template_ws_fol_ = template_ws;
-                                    template_ws_fol_.Copy(After: oXlsBook.Sheets[oXlsBook.Sheets.Count]);
+                                    template_ws.Copy(After: oXlsBook.Sheets[oXlsBook.Sheets.Count]);
                                     oXlsSheet = (Microsoft.Office.Interop.Excel.Worksheet)oXlsBook.Sheets[oXlsBook.Sheets.Count];
-                                    string P_file = "様式第８－１_P" + C_pag;
-                                    oXlsSheet.Name = P_file;
-                                    template_ws_fol_.Move(After: oXlsBook.Sheets[oXlsBook.Sheets.Count]);
+                                    string sheetName = "様式第８－１_P" + pageNo;
+                                    oXlsSheet.Name = sheetName;
+                                    template_ws.Move(After: oXlsBook.Sheets[oXlsBook.Sheets.Count]);
                                     oXlsSheet_book.Activate();
                                     #endregion
                                     fillbase = true;
-                                    Real = 0;
+                                    pageRow = 0;
                                 }
                                 //各ページのヘッダー入力
                                 if (fillbase)
@@ -301,61 +298,61 @@ namespace QuataRen
                                     fillbase = false;
                                 }
                                 //データ入力元はcSV
-                                if (!string.IsNullOrEmpty(dataList[2]))
+                                if (!string.IsNullOrEmpty(dataList[HEADER_NAME]))
                                 {
-                                    oXlsSheet.Cells[15 + Real, 2] = dataList[2].ToString();  //測点名
+                                    oXlsSheet.Cells[15 + pageRow, 2] = dataList[HEADER_NAME];  //測点名
                                 }
-                                if (!string.IsNullOrEmpty(dataList[5]))
+                                if (!string.IsNullOrEmpty(dataList[HEADER_X1]))
                                 {
-                                    oXlsSheet.Cells[15 + Real, 5] = Math.Round(double.Parse(dataList[5]), 3, MidpointRounding.AwayFromZero);   //基準点X座標
+                                    oXlsSheet.Cells[15 + pageRow, 5] = Math.Round(double.Parse(dataList[HEADER_X1]), 3, MidpointRounding.AwayFromZero);   //基準点X座標
                                 }
-                                if (!string.IsNullOrEmpty(dataList[6]))
+                                if (!string.IsNullOrEmpty(dataList[HEADER_Y1]))
                                 {
-                                    oXlsSheet.Cells[15 + Real, 9] = Math.Round(double.Parse(dataList[6]), 3, MidpointRounding.AwayFromZero);   //基準点Y座標
+                                    oXlsSheet.Cells[15 + pageRow, 9] = Math.Round(double.Parse(dataList[HEADER_Y1]), 3, MidpointRounding.AwayFromZero);   //基準点Y座標
                                 }
-                                if (!string.IsNullOrEmpty(dataList[7]))
+                                if (!string.IsNullOrEmpty(dataList[HEADER_H1]))
                                 {
-                                    oXlsSheet.Cells[15 + Real, 13] = Math.Round(double.Parse(dataList[7]), 3, MidpointRounding.AwayFromZero);   //基準点H
+                                    oXlsSheet.Cells[15 + pageRow, 13] = Math.Round(double.Parse(dataList[HEADER_H1]), 3, MidpointRounding.AwayFromZero);   //基準点H
                                 }
-                                if (!string.IsNullOrEmpty(dataList[8]))
+                                if (!string.IsNullOrEmpty(dataList[HEADER_X2]))
                                 {
-                                    oXlsSheet.Cells[15 + Real, 16] = Math.Round(double.Parse(dataList[8]), 3, MidpointRounding.AwayFromZero);   //納品X座標
+                                    oXlsSheet.Cells[15 + pageRow, 16] = Math.Round(double.Parse(dataList[HEADER_X2]), 3, MidpointRounding.AwayFromZero);   //納品X座標
                                 }
-                                if (!string.IsNullOrEmpty(dataList[9]))
+                                if (!string.IsNullOrEmpty(dataList[HEADER_Y2]))
                                 {
-                                    oXlsSheet.Cells[15 + Real, 20] = Math.Round(double.Parse(dataList[9]), 3, MidpointRounding.AwayFromZero);   //納品Y座標
+                                    oXlsSheet.Cells[15 + pageRow, 20] = Math.Round(double.Parse(dataList[HEADER_Y2]), 3, MidpointRounding.AwayFromZero);   //納品Y座標
                                 }
-                                if (!string.IsNullOrEmpty(dataList[10]))
+                                if (!string.IsNullOrEmpty(dataList[HEADER_H2]))
                                 {
-                                    oXlsSheet.Cells[15 + Real, 24] = Math.Round(double.Parse(dataList[10]), 3, MidpointRounding.AwayFromZero);   //納品H
+                                    oXlsSheet.Cells[15 + pageRow, 24] = Math.Round(double.Parse(dataList[HEADER_H2]), 3, MidpointRounding.AwayFromZero);   //納品H
                                 }
                                 // An empty ΔX or ΔY counts as 0 in the sums, maxima and nrow,
                                 // although its cell is left blank.
                                 double T_DX = 0;
-                                if (!string.IsNullOrEmpty(dataList[11]))                            //ΔX
+                                if (!string.IsNullOrEmpty(dataList[HEADER_DX]))                            //ΔX
                                 {
-                                    T_DX = double.Parse(dataList[11]);
-                                    oXlsSheet.Cells[15 + Real, 27] = Math.Round(T_DX, 3, MidpointRounding.AwayFromZero);  //ΔX
+                                    T_DX = double.Parse(dataList[HEADER_DX]);
+                                    oXlsSheet.Cells[15 + pageRow, 27] = Math.Round(T_DX, 3, MidpointRounding.AwayFromZero);  //ΔX
                                 }
                                 double T_DY = 0;
-                                if (!string.IsNullOrEmpty(dataList[12]))                            //ΔY
+                                if (!string.IsNullOrEmpty(dataList[HEADER_DY]))                            //ΔY
                                 {
-                                    T_DY = double.Parse(dataList[12]);
-                                    oXlsSheet.Cells[15 + Real, 29] = Math.Round(T_DY, 3, MidpointRounding.AwayFromZero);  //ΔY
+                                    T_DY = double.Parse(dataList[HEADER_DY]);
+                                    oXlsSheet.Cells[15 + pageRow, 29] = Math.Round(T_DY, 3, MidpointRounding.AwayFromZero);  //ΔY
                                 }
                                 double T_DD = 0;
                                 // ΔD is the horizontal distance from ΔX and ΔY, e.g. 0.03 and 0.04
                                 // give 0.05; it is written only when both are present.
-                                if (!string.IsNullOrEmpty(dataList[11]) && !string.IsNullOrEmpty(dataList[12]))
+                                if (!string.IsNullOrEmpty(dataList[HEADER_DX]) && !string.IsNullOrEmpty(dataList[HEADER_DY]))
                                 {
                                     T_DD = Math.Sqrt(T_DX * T_DX + T_DY * T_DY);
-                                    oXlsSheet.Cells[15 + Real, 31] = Math.Round(T_DD, 3, MidpointRounding.AwayFromZero);  //ΔD
+                                    oXlsSheet.Cells[15 + pageRow, 31] = Math.Round(T_DD, 3, MidpointRounding.AwayFromZero);  //ΔD
                                 }
                                 double T_DH = 0;
-                                if (!string.IsNullOrEmpty(dataList[13]))                            //ΔH
+                                if (!string.IsNullOrEmpty(dataList[HEADER_DH]))                            //ΔH
                                 {
-                                    T_DH = double.Parse(dataList[13]);
-                                    oXlsSheet.Cells[15 + Real, 33] = Math.Round(T_DH, 3, MidpointRounding.AwayFromZero);  //ΔH
+                                    T_DH = double.Parse(dataList[HEADER_DH]);
+                                    oXlsSheet.Cells[15 + pageRow, 33] = Math.Round(T_DH, 3, MidpointRounding.AwayFromZero);  //ΔH
                                 }
 
                                 //平均値　最大値算出準備時状作成
@@ -385,10 +382,10 @@ namespace QuataRen
                                 DY_VALUE_2 = DY_VALUE_2 + T_DY * T_DY;
                                 DH_VALUE_2 = DH_VALUE_2 + T_DH * T_DH;
                                 DD_VALUE_2 = DD_VALUE_2 + T_DD * T_DD;
-                                Real += 1;
+                                pageRow += 1;
                                 nrow += 1;
                             }
-                            dat_ += 1;
+                            lineIndex += 1;
                         }
                         // fillbase is false only if at least one row was written, so nrow is at
                         // least 1 here and the divisions below cannot be by zero; with no selected
@@ -432,9 +429,9 @@ namespace QuataRen
                         }
                         #region コピー元シート削除
                         //コピー元シートを消去する
-                        Microsoft.Office.Interop.Excel.Worksheet template_ws_06_1 = oXlsBook.Sheets["フォーム"] as Microsoft.Office.Interop.Excel.Worksheet;
+                        template_ws = oXlsBook.Sheets["フォーム"] as Microsoft.Office.Interop.Excel.Worksheet;
                         oXlsApp.DisplayAlerts = false;
-                        template_ws_06_1.Delete();
+                        template_ws.Delete();
                         oXlsApp.DisplayAlerts = true;
                         #endregion
                     }
@@ -453,13 +450,13 @@ namespace QuataRen
                     // sheets in order.
                     for (int ws_num = 1; ws_num <= oXlsBook.Sheets.Count; ws_num++)
                     {
-                        string P_file_ = "様式第８－１_P" + ws_num.ToString();
-                        if (oXlsBook.Sheets[ws_num].Name == P_file_)
+                        string sheetName = "様式第８－１_P" + ws_num.ToString();
+                        if (oXlsBook.Sheets[ws_num].Name == sheetName)
                         {
-                            oXlsSheet = (Microsoft.Office.Interop.Excel.Worksheet)oXlsBook.Sheets[P_file_];
+                            oXlsSheet = (Microsoft.Office.Interop.Excel.Worksheet)oXlsBook.Sheets[sheetName];
                             // The watermark is centred on A1:AO23, which covers the header, the
                             // eight data rows and the maximum row.
-                            oXlsSheet.PageSetup.PrintArea = "A1:" + "AO23";
+                            oXlsSheet.PageSetup.PrintArea = "A1:AO23";
                             Microsoft.Office.Interop.Excel.Range printRange = oXlsSheet.Range[oXlsSheet.PageSetup.PrintArea];//ページ印刷範囲取得
                             Microsoft.Office.Interop.Excel.Range topLeft = printRange.Cells[1, 1];     // 左上
                             Microsoft.Office.Interop.Excel.Range bottomRight = printRange.Cells[printRange.Rows.Count, printRange.Columns.Count]; // 右下            
@@ -574,8 +571,8 @@ namespace QuataRen
                 DialogResult = DialogResult.Cancel;
 
             // iniファイルへの書き込み
-            string RecordDir = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
-            string iniPathF = RecordDir + @"\TPHD\QuataRen\" + RecordNo.ToString("D5") + @"\QuataRen.ini";
+            string MyDocuments = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
+            string iniPathF = MyDocuments + @"\TPHD\QuataRen\" + RecordNo.ToString("D5") + @"\QuataRen.ini";
             Common.IniFile ini = new Common.IniFile(iniPathF);
 
             {
@@ -591,14 +588,14 @@ namespace QuataRen
                 ini.Write("XLSX08-1", "Keisoku_dd", Keisoku_dd);
 
                 //許容範囲
-                double get_datas = (double)numericUpDownDX.Value;
-                ini.Write("XLSX08-1", "numericUpDownDX", get_datas.ToString());
+                double tolerance = (double)numericUpDownDX.Value;
+                ini.Write("XLSX08-1", "numericUpDownDX", tolerance.ToString());
 
-                get_datas = (double)numericUpDownDY.Value;
-                ini.Write("XLSX08-1", "numericUpDownDY", get_datas.ToString());
+                tolerance = (double)numericUpDownDY.Value;
+                ini.Write("XLSX08-1", "numericUpDownDY", tolerance.ToString());
 
-                get_datas = (double)numericUpDownDH.Value;
-                ini.Write("XLSX08-1", "numericUpDownDH", get_datas.ToString());
+                tolerance = (double)numericUpDownDH.Value;
+                ini.Write("XLSX08-1", "numericUpDownDH", tolerance.ToString());
             }
 
         }
