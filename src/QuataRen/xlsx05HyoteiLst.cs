@@ -114,12 +114,12 @@ namespace QuataRen
             if (!File.Exists(inPath_SlamHyouteiFileName))
             {
                 string MessageTitle = "確認";
-                string MessageWindeous = "標定点選択がありません。";
+                string MessageText = "標定点選択がありません。";
                 int MessageType = 1;
                 int MessageMode = 1;
 
                 //ダイアログ表示
-                TorviRelMessageBox w = new (MessageMode, MessageType, MessageWindeous, MessageTitle);
+                TorviRelMessageBox w = new (MessageMode, MessageType, MessageText, MessageTitle);
                 w.ShowDialog();
 
                 // Without a selection list there is nothing to print, so output stays disabled for
@@ -176,12 +176,12 @@ namespace QuataRen
                 // The early return leaves the open file untouched. File.Copy below would otherwise
                 // try to overwrite a locked workbook.
                 string MessageTitle = "確認";
-                string MessageWindeous = "出力先のファイルが開かれています。ご確認ください。（出力先：マイドキュメント）" + "\n" + outputFile;
+                string MessageText = "出力先のファイルが開かれています。ご確認ください。（出力先：マイドキュメント）" + "\n" + outputFile;
                 int MessageType = 1;
                 int MessageMode = 0;
 
                 //ダイアログ表示
-                TorviRelMessageBox2 w = new (MessageMode, MessageType, MessageWindeous, MessageTitle);
+                TorviRelMessageBox2 w = new (MessageMode, MessageType, MessageText, MessageTitle);
                 w.ShowDialog();
                 return;
             }
@@ -275,9 +275,9 @@ namespace QuataRen
                     Kei = "第１９系"; break;
             }
 
-            string SokuchiMethodComboBox = IniFileReader.ReadValue("QuataRen", "Sokuchi", "", inPath);
+            string Sokuchi = IniFileReader.ReadValue("QuataRen", "Sokuchi", "", inPath);
 
-            string GeoidMethodComboBox = IniFileReader.ReadValue("QuataRen", "Geoid", "", inPath);
+            string Geoid = IniFileReader.ReadValue("QuataRen", "Geoid", "", inPath);
 
             try
             {
@@ -361,7 +361,7 @@ namespace QuataRen
                         InArray.AddRange(values);//csvからリストに格納
 
                         //(先頭行で指定した場合については以下の処理を無視)
-                        if ((loopCount > 0) && (string.Equals(InArray[0].ToString(), "True", StringComparison.OrdinalIgnoreCase)))
+                        if ((loopCount > 0) && (string.Equals(InArray[HEADER_SELT], "True", StringComparison.OrdinalIgnoreCase)))
                         {
 
 
@@ -414,8 +414,8 @@ namespace QuataRen
                                 xlSheetNew.Cells[7, 5] = Kei;
                                 // The header cells are written once per page, on the first point
                                 // of that page.
-                                xlSheetNew.Cells[5, 17] = SokuchiMethodComboBox;
-                                xlSheetNew.Cells[6, 17] = GeoidMethodComboBox;
+                                xlSheetNew.Cells[5, 17] = Sokuchi;
+                                xlSheetNew.Cells[6, 17] = Geoid;
                                 xlSheetNew.Cells[7, 22] = Chosei;
 
 
@@ -425,23 +425,23 @@ namespace QuataRen
 
 
                             //標定点
-                            if (!String.IsNullOrEmpty(InArray[HEADER_NUMB])) { xlSheetNew.Cells[HEADER_DY + RecordCount, 2] = InArray[HEADER_NUMB].ToString(); }
+                            if (!String.IsNullOrEmpty(InArray[HEADER_NUMB])) { xlSheetNew.Cells[HEADER_DY + RecordCount, 2] = InArray[HEADER_NUMB]; }
 
                             //平面直角座標
-                            if (!String.IsNullOrEmpty((InArray[5]))) { xlSheetNew.Cells[HEADER_DY + RecordCount, 16] = double.Parse(InArray[5]); }
-                            if (!String.IsNullOrEmpty((InArray[6]))) { xlSheetNew.Cells[HEADER_DY + RecordCount, 20] = double.Parse(InArray[6]); }
-                            if (!String.IsNullOrEmpty((InArray[7]))) { xlSheetNew.Cells[HEADER_DY + RecordCount, 24] = double.Parse(InArray[7]); }
+                            if (!String.IsNullOrEmpty(InArray[HEADER_X1])) { xlSheetNew.Cells[HEADER_DY + RecordCount, 16] = double.Parse(InArray[HEADER_X1]); }
+                            if (!String.IsNullOrEmpty(InArray[HEADER_Y1])) { xlSheetNew.Cells[HEADER_DY + RecordCount, 20] = double.Parse(InArray[HEADER_Y1]); }
+                            if (!String.IsNullOrEmpty(InArray[HEADER_H1])) { xlSheetNew.Cells[HEADER_DY + RecordCount, 24] = double.Parse(InArray[HEADER_H1]); }
 
 
                             //正規座標
-                            if (!String.IsNullOrEmpty(InArray[5].ToString()) && !String.IsNullOrEmpty(InArray[6].ToString()) && !String.IsNullOrEmpty(InArray[7].ToString()))
+                            if (!String.IsNullOrEmpty(InArray[HEADER_X1]) && !String.IsNullOrEmpty(InArray[HEADER_Y1]) && !String.IsNullOrEmpty(InArray[HEADER_H1]))
                             {
                                 // x and y come back as decimal degrees of latitude and longitude,
                                 // and ZahyoFileKi_Int selects the plane system.
                                 double x, y, c;
                                 //平面直角座標
 
-                                CALC_ZHY.CalcZhy.Chg_XYH_to_LLH(double.Parse(InArray[5].ToString()), double.Parse(InArray[6].ToString()), double.Parse(InArray[7].ToString()), out x, out y, out c, ZahyoFileKi_Int);
+                                CALC_ZHY.CalcZhy.Chg_XYH_to_LLH(double.Parse(InArray[HEADER_X1]), double.Parse(InArray[HEADER_Y1]), double.Parse(InArray[HEADER_H1]), out x, out y, out c, ZahyoFileKi_Int);
                                 //緯度経度
                                 int h = (int)x;
                                 // Decimal degrees are split into degrees, minutes and seconds. For
@@ -511,14 +511,14 @@ namespace QuataRen
 
                         // Only sheets whose name matches their own position, such as P1 at index
                         // 1, get the watermark and protection.
-                        string SheetNmae2 = "様式第５_P" + i;
+                        string SheetName2 = "様式第５_P" + i;
 
 
                         //シートが印刷ページの場合
-                        if (xlBook.Sheets[i].Name == SheetNmae2)
+                        if (xlBook.Sheets[i].Name == SheetName2)
                         {
 
-                            xlSheetNew = xlBook.Sheets[SheetNmae2];
+                            xlSheetNew = xlBook.Sheets[SheetName2];
 
                             //印刷範囲を設定
                             xlSheetNew.PageSetup.PrintArea = "A1:Z30";
@@ -539,8 +539,8 @@ namespace QuataRen
 
 
                             // 画像を貼り付ける場所の幅と高さ（ポイント単位で指定）
-                            float width     = temp_Left + temp_Width / 2;
-                            float height    = temp_Top + temp_Height / 2;
+                            float centerX   = temp_Left + temp_Width / 2;
+                            float centerY   = temp_Top + temp_Height / 2;
 
 
                             //left,topはポイント
@@ -556,8 +556,8 @@ namespace QuataRen
 
                             // 垂直方向センタリング
                             // 自動調整した幅をもってきて横位置のセンタリング
-                            shape.Left  = width - (shape.Width / 2);
-                            shape.Top   = height - (shape.Height / 2);
+                            shape.Left  = centerX - (shape.Width / 2);
+                            shape.Top   = centerY - (shape.Height / 2);
 
 
                             //透過性
@@ -614,14 +614,14 @@ namespace QuataRen
                     string MessageTitle = outputFile;
 
                     //メッセージ
-                    string MessageWindeous = "データ出力完了（出力先：マイドキュメント）" + "\n" + "[" + outputFile + "]";
+                    string MessageText = "データ出力完了（出力先：マイドキュメント）" + "\n" + "[" + outputFile + "]";
 
                     //ダイアログ種類0:OKボタンのみ、1:OK・キャンセルボタン、2:キャンセルボタンのみ
                     int MessageType = 0;
                     int MessageMode = 0;
 
                     //ダイアログ表示
-                    TorviRelMessageBox3 w = new(MessageMode, MessageType, MessageWindeous, MessageTitle);
+                    TorviRelMessageBox3 w = new(MessageMode, MessageType, MessageText, MessageTitle);
                     w.ShowDialog();
 
                 }

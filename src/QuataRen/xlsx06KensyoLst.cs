@@ -48,21 +48,21 @@ namespace QuataRen
             this.Text = @"TorviRel Report [" + sagyo + "] - 検証点成果表";
             if (!LisenceOK_Flg)
                 Text += "(出力制限有り)";
-            string ChoREA = Common.IniFileReader.ReadValue("XLSX06", "Chosei_yyyy", "", INI_PATH);
-            string ChoREM = Common.IniFileReader.ReadValue("XLSX06", "Chosei_MM", "", INI_PATH);
-            string ChoRED = Common.IniFileReader.ReadValue("XLSX06", "Chosei_dd", "", INI_PATH);
+            string Chosei_yyyy = Common.IniFileReader.ReadValue("XLSX06", "Chosei_yyyy", "", INI_PATH);
+            string Chosei_MM = Common.IniFileReader.ReadValue("XLSX06", "Chosei_MM", "", INI_PATH);
+            string Chosei_dd = Common.IniFileReader.ReadValue("XLSX06", "Chosei_dd", "", INI_PATH);
             // The date is restored from this form's own saved date first. If that is incomplete,
             // the test date saved for form 01 is used, and if both are absent the picker keeps its
             // default.
-            if (ChoREA != "" && ChoREM != "" && ChoRED != "")
-                dateTimePicker1.Value = new System.DateTime(int.Parse(ChoREA), int.Parse(ChoREM), int.Parse(ChoRED));
+            if (Chosei_yyyy != "" && Chosei_MM != "" && Chosei_dd != "")
+                dateTimePicker1.Value = new System.DateTime(int.Parse(Chosei_yyyy), int.Parse(Chosei_MM), int.Parse(Chosei_dd));
             else
             {
-                ChoREA = Common.IniFileReader.ReadValue("XLSX01", "Test_yyyy", "", INI_PATH);
-                ChoREM = Common.IniFileReader.ReadValue("XLSX01", "Test_MM", "", INI_PATH);
-                ChoRED = Common.IniFileReader.ReadValue("XLSX01", "Test_dd", "", INI_PATH);
-                if (ChoREA != "" && ChoREM != "" && ChoRED != "")
-                    dateTimePicker1.Value = new System.DateTime(int.Parse(ChoREA), int.Parse(ChoREM), int.Parse(ChoRED));
+                Chosei_yyyy = Common.IniFileReader.ReadValue("XLSX01", "Test_yyyy", "", INI_PATH);
+                Chosei_MM = Common.IniFileReader.ReadValue("XLSX01", "Test_MM", "", INI_PATH);
+                Chosei_dd = Common.IniFileReader.ReadValue("XLSX01", "Test_dd", "", INI_PATH);
+                if (Chosei_yyyy != "" && Chosei_MM != "" && Chosei_dd != "")
+                    dateTimePicker1.Value = new System.DateTime(int.Parse(Chosei_yyyy), int.Parse(Chosei_MM), int.Parse(Chosei_dd));
             }
             //検証点Listなし状態にてボタンを押し不具合対応
             string FILE_PATH = MyDocumentsFolder + @"\TPHD\QuataRen\" + RecordNo.ToString("D5") + @"\SLAMListKensyo.csv";
@@ -202,9 +202,8 @@ namespace QuataRen
             try
             {
                 // Excelを作成
-                var excelApp = new Microsoft.Office.Interop.Excel.Application();
-                excelApp.Visible = false;  // 非表示
-                xlApp = excelApp;
+                xlApp = new Microsoft.Office.Interop.Excel.Application();
+                xlApp.Visible = false;  // 非表示
                 xlBook = xlApp.Workbooks.Open(SaveFile, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing,
                                               Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing,
                                               Type.Missing, Type.Missing, Type.Missing);
@@ -216,11 +215,8 @@ namespace QuataRen
                     throw new Exception("コピー元シート[フォーム]が見つかりません。");
                 }
 
-                // 現在のシート数を取得
-                int sheetCount = xlBook.Sheets.Count;
-
                 // コピー元シートをシートの末尾にコピー
-                oldsheet.Copy(After: xlBook.Sheets[sheetCount]);
+                oldsheet.Copy(After: xlBook.Sheets[xlBook.Sheets.Count]);
                 // 新しいシートを取得（コピーされたシート）
                 newsheet = (Microsoft.Office.Interop.Excel.Worksheet)xlBook.Sheets[xlBook.Sheets.Count];
                 // 新しいシートの名前を変更
@@ -236,10 +232,9 @@ namespace QuataRen
                 // Header Init
                 CALC_ZHY.CalcZhy.blinit();
 
-                var SLAMList = FILE_PATH;
                 try
                 {
-                    using (StreamReader reader = new StreamReader(SLAMList))
+                    using (StreamReader reader = new StreamReader(FILE_PATH))
                     {
                         String line;
                         int j = 0; //シート内改行数
@@ -258,7 +253,7 @@ namespace QuataRen
                             // The first CSV line is skipped as a header. Only rows whose first
                             // field reads "True" in any letter case are exported, so unselected
                             // points take no row and no page space.
-                            if (LineCount > 0 && string.Equals(items[0].ToString(), "True", StringComparison.OrdinalIgnoreCase))
+                            if (LineCount > 0 && string.Equals(items[HEADER_SELT], "True", StringComparison.OrdinalIgnoreCase))
                             { 
                                 // Each page holds 19 points, rows j = 0..18. The 20th selected
                                 // point opens page 2, the 39th opens page 3, and so on.
@@ -299,7 +294,7 @@ namespace QuataRen
                                     yFlg = false;
                                 }
                                 if (!string.IsNullOrEmpty(items[HEADER_NUMB]))
-                                    newsheet.Cells[HEADER_DY + j, 2] = items[HEADER_NUMB].ToString();
+                                    newsheet.Cells[HEADER_DY + j, 2] = items[HEADER_NUMB];
                                 if (!string.IsNullOrEmpty(items[HEADER_X1]))
                                     newsheet.Cells[HEADER_DY + j, 16] = Double.Parse(items[HEADER_X1]);
                                 if (!string.IsNullOrEmpty(items[HEADER_Y1]))
@@ -307,12 +302,12 @@ namespace QuataRen
                                 if (!string.IsNullOrEmpty(items[HEADER_H1]))
                                     newsheet.Cells[HEADER_DY + j, 24] = Double.Parse(items[HEADER_H1]);
                                 //--------ここから緯度経度算出処理------------
-                                if (!string.IsNullOrEmpty(items[HEADER_X1].ToString()) && !string.IsNullOrEmpty(items[HEADER_Y1].ToString()) && !String.IsNullOrEmpty(items[HEADER_H1].ToString()))
+                                if (!string.IsNullOrEmpty(items[HEADER_X1]) && !string.IsNullOrEmpty(items[HEADER_Y1]) && !String.IsNullOrEmpty(items[HEADER_H1]))
                                 {
                                     double OutLat, OutLon, OutGrsHeight;
                                     // Returned geodetic values are in degrees. OutGrsHeight is not
                                     // written to the sheet.
-                                    CALC_ZHY.CalcZhy.Chg_XYH_to_LLH(Double.Parse(items[HEADER_X1].ToString()), Double.Parse(items[HEADER_Y1].ToString()), Double.Parse(items[HEADER_H1].ToString()), out OutLat, out OutLon, out OutGrsHeight, ZahyoSystm);
+                                    CALC_ZHY.CalcZhy.Chg_XYH_to_LLH(Double.Parse(items[HEADER_X1]), Double.Parse(items[HEADER_Y1]), Double.Parse(items[HEADER_H1]), out OutLat, out OutLon, out OutGrsHeight, ZahyoSystm);
 
                                     // Decimal degrees become degrees, minutes and seconds by
                                     // truncation. For example, 35.5125 gives 35, then 0.5125*60 =

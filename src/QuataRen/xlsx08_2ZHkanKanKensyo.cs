@@ -98,27 +98,24 @@ namespace QuataRen
             // The maximum set in the designer is 1, and it is raised here before Value is
             // assigned. A stored value outside 0.001 to 100 makes the Value assignment throw.
             numericUpDownDX.Maximum = 100;
-            numericUpDownDX.Minimum = (decimal)0.001;
-            double doubleDX = 0;
+            numericUpDownDX.Minimum = 0.001M;
             // The default is used only when the key is absent. The string is parsed with the
             // current culture, the same culture ToString uses when saving on close.
-            doubleDX = double.Parse(Common.IniFileReader.ReadValue("XLSX08-2", "numericUpDownDX", "0.050", strIniFile) ?? "");
+            double doubleDX = double.Parse(Common.IniFileReader.ReadValue("XLSX08-2", "numericUpDownDX", "0.050", strIniFile) ?? "");
             numericUpDownDX.Value = (decimal)doubleDX;
 
             // ΔY(ｍ/ｓ)
             numericUpDownDY.DecimalPlaces = 3;
             numericUpDownDY.Maximum = 100;
-            numericUpDownDY.Minimum = (decimal)0.001;
-            double doubleDY = 0;
-            doubleDY = double.Parse(Common.IniFileReader.ReadValue("XLSX08-2", "numericUpDownDY", "0.050", strIniFile) ?? "");
+            numericUpDownDY.Minimum = 0.001M;
+            double doubleDY = double.Parse(Common.IniFileReader.ReadValue("XLSX08-2", "numericUpDownDY", "0.050", strIniFile) ?? "");
             numericUpDownDY.Value = (decimal)doubleDY;
 
             // ΔH高さ(ｍ/ｓ)
             numericUpDownDH.DecimalPlaces = 3;
             numericUpDownDH.Maximum = 100;
-            numericUpDownDH.Minimum = (decimal)0.001;
-            double doubleDH = 0;
-            doubleDH = double.Parse(Common.IniFileReader.ReadValue("XLSX08-2", "numericUpDownDH", "0.050", strIniFile) ?? "");
+            numericUpDownDH.Minimum = 0.001M;
+            double doubleDH = double.Parse(Common.IniFileReader.ReadValue("XLSX08-2", "numericUpDownDH", "0.050", strIniFile) ?? "");
             numericUpDownDH.Value = (decimal)doubleDH;
 
             // フォームが閉じた時
@@ -136,7 +133,7 @@ namespace QuataRen
             string Keisoku = dateTimePicker1.Value.ToString("yyyy年MM月dd日");
 
             // AppDomain.CurrentDomain.BaseDirectoryフォルダ
-            string strBaseultFolder = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
+            string strBaseFolder = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             string strDocFolder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
             string strIniFile = strDocFolder + @"\TPHD\QuataRen\" + RecordNo.ToString("D5") + @"\QuataRen.ini";
 
@@ -144,7 +141,7 @@ namespace QuataRen
             string strListKensyo = strDocFolder + @"\TPHD\QuataRen\" + RecordNo.ToString("D5") + @"\SLAMListKensyo.csv";
 
             // ひな型のパス
-            string strSrcFile = strBaseultFolder + @"\Data\【様式第８－２】平面直角座標系への変換精度管理表（検証点）.xlsx";
+            string strSrcFile = strBaseFolder + @"\Data\【様式第８－２】平面直角座標系への変換精度管理表（検証点）.xlsx";
 
             // 作業名の取得
             string strSagyo = Common.IniFileReader.ReadValue("QuataRen", "Sagyo", "", strIniFile) ?? "";
@@ -285,7 +282,7 @@ namespace QuataRen
                             list.AddRange(csv);
 
                             // 検証点
-                            if (lineIndex > 0 && string.Equals(list[0].ToString(), "True", StringComparison.OrdinalIgnoreCase))
+                            if (lineIndex > 0 && string.Equals(list[HEADER_SELT], "True", StringComparison.OrdinalIgnoreCase))
                             {
                                 // A page holds 13 points, countP 0 to 12 on rows 7 to 19. When a
                                 // 14th point arrives, countP is 13 and exceeds HEADER_DY (12), so
@@ -339,7 +336,7 @@ namespace QuataRen
                                 // 点番号
                                 if (!string.IsNullOrEmpty(list[HEADER_NAME]))
                                 {
-                                    oSheet.Cells[7 + countP, 2] = list[HEADER_NAME].ToString();
+                                    oSheet.Cells[7 + countP, 2] = list[HEADER_NAME];
                                 }
 
                                 // X(ｍ)、Y(ｍ)、H(ｍ)
@@ -541,7 +538,7 @@ namespace QuataRen
 
                             // A transparency of 0.9 and a 315-degree rotation keep the diagonal
                             // text faint enough for the values underneath to stay readable.
-                            shp.Fill.Transparency = (float)0.9;
+                            shp.Fill.Transparency = 0.9f;
                             shp.Line.Visible = Microsoft.Office.Core.MsoTriState.msoFalse;
                             shp.Rotation = 315;
 
