@@ -38,7 +38,7 @@ namespace QuataRen
         static string csvPath3 = "";
         ContextMenuStrip headerMenu;
         int clickedColumnIndex = -1;
-        int clickedeRowIndex = -1;
+        int clickedRowIndex = -1;
 
         // グリッドの列番号
         private const int HEADER_SELT  = 0;
@@ -355,9 +355,9 @@ namespace QuataRen
                                 // The conversion runs only when X, Y and H are all numbers.
                                 // Otherwise both latitude and longitude stay empty strings, and
                                 // the N·E output later writes nothing for that point.
-                                if (double.TryParse(line_text[HEADER_X1].ToString(), out double x1) &&
-                                    double.TryParse(line_text[HEADER_Y1].ToString(), out double y1) &&
-                                    double.TryParse(line_text[HEADER_H1].ToString(), out double h1))
+                                if (double.TryParse(line_text[HEADER_X1], out double x1) &&
+                                    double.TryParse(line_text[HEADER_Y1], out double y1) &&
+                                    double.TryParse(line_text[HEADER_H1], out double h1))
                                 {
                                     double lat = 0;
                                     double lng = 0;
@@ -381,7 +381,7 @@ namespace QuataRen
                                 }
 
                                 // 地上写真ファイルパス (a photo keeps the extension it was added with)
-                                string filePath = new[] { ".jpg", ".png", ".bmp" }.Select(x => imagePath + @"\" + line_text[HEADER_NUMB].ToString() + x).FirstOrDefault(File.Exists);
+                                string filePath = new[] { ".jpg", ".png", ".bmp" }.Select(x => imagePath + @"\" + line_text[HEADER_NUMB] + x).FirstOrDefault(File.Exists);
                                 if (File.Exists(filePath))
                                 {
                                     try
@@ -395,13 +395,13 @@ namespace QuataRen
                                             // Every loaded row starts with its export check on.
                                             int newRowIndex = dataGridView1.Rows.Add(
                                                 true,
-                                                line_text[HEADER_NUMB].ToString(),
-                                                line_text[HEADER_NAME].ToString(),
-                                                line_text[HEADER_DATE].ToString(),
-                                                line_text[HEADER_KIND].ToString(),
-                                                line_text[HEADER_X1].ToString(),
-                                                line_text[HEADER_Y1].ToString(),
-                                                line_text[HEADER_H1].ToString(),
+                                                line_text[HEADER_NUMB],
+                                                line_text[HEADER_NAME],
+                                                line_text[HEADER_DATE],
+                                                line_text[HEADER_KIND],
+                                                line_text[HEADER_X1],
+                                                line_text[HEADER_Y1],
+                                                line_text[HEADER_H1],
                                                 Lat_sdms,
                                                 Lng_sdms,
                                                 img
@@ -430,13 +430,13 @@ namespace QuataRen
                                     // photo cell and no Tag.
                                     dataGridView1.Rows.Add(
                                         true,
-                                        line_text[HEADER_NUMB].ToString(),
-                                        line_text[HEADER_NAME].ToString(),
-                                        line_text[HEADER_DATE].ToString(),
-                                        line_text[HEADER_KIND].ToString(),
-                                        line_text[HEADER_X1].ToString(),
-                                        line_text[HEADER_Y1].ToString(),
-                                        line_text[HEADER_H1].ToString(),
+                                        line_text[HEADER_NUMB],
+                                        line_text[HEADER_NAME],
+                                        line_text[HEADER_DATE],
+                                        line_text[HEADER_KIND],
+                                        line_text[HEADER_X1],
+                                        line_text[HEADER_Y1],
+                                        line_text[HEADER_H1],
                                         Lat_sdms,
                                         Lng_sdms,
                                         null
@@ -467,17 +467,17 @@ namespace QuataRen
             try
             {
                 clickedColumnIndex = e.ColumnIndex;
-                clickedeRowIndex = e.RowIndex;
+                clickedRowIndex = e.RowIndex;
 
                 // ヘッダーは無視
-                if (clickedColumnIndex < 0 || clickedeRowIndex < 0)
+                if (clickedColumnIndex < 0 || clickedRowIndex < 0)
                     return;
 
                 // 右クリック判定
                 if (e.Button == MouseButtons.Right)
                 {
                     clickedColumnIndex = e.ColumnIndex;
-                    clickedeRowIndex = e.RowIndex;
+                    clickedRowIndex = e.RowIndex;
                     // 右押下でメニュー表示
                     headerMenu.Show(Cursor.Position);
                 }
@@ -487,7 +487,7 @@ namespace QuataRen
                 {
                     // A null or missing Tag fails File.Exists, so a cell without a photo opens
                     // nothing.
-                    string photoPath = (string)dataGridView1.Rows[clickedeRowIndex].Cells[clickedColumnIndex].Tag;
+                    string photoPath = (string)dataGridView1.Rows[clickedRowIndex].Cells[clickedColumnIndex].Tag;
                     if (File.Exists(photoPath))
                     {
                         using (FileStream fs = new FileStream(photoPath, FileMode.Open, FileAccess.Read))
@@ -510,17 +510,17 @@ namespace QuataRen
             try
             {
                 clickedColumnIndex = e.ColumnIndex;
-                clickedeRowIndex = e.RowIndex;
+                clickedRowIndex = e.RowIndex;
 
                 // ヘッダーは無視
-                if (clickedColumnIndex < 0 || clickedeRowIndex < 0)
+                if (clickedColumnIndex < 0 || clickedRowIndex < 0)
                     return;
 
                 // 右クリック判定
                 if (e.Button == MouseButtons.Right)
                 {
                     clickedColumnIndex = e.ColumnIndex;
-                    clickedeRowIndex = e.RowIndex;
+                    clickedRowIndex = e.RowIndex;
                     // ヘッダ右押下
                     headerMenu.Show(Cursor.Position);
                 }
@@ -587,7 +587,7 @@ namespace QuataRen
                 string extension = Path.GetExtension(selectedFilePath); // ファイル拡張子取得
 
                 // 対象セルから画像がすでにあるなら、ファイルを削除しておく
-                string oldphotoPath = (string)dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Tag;
+                string oldphotoPath = (string)dataGridView1.Rows[clickedRowIndex].Cells[HEADER_PHOTO].Tag;
                 if (File.Exists(oldphotoPath))
                 {
                     filecheck filecheck = new filecheck();
@@ -606,7 +606,7 @@ namespace QuataRen
                     }
                 }
                 // ファイルのコピー先パス (プロジェクトフォルダ)
-                string copyPath = imagePath + @"\" + dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_NUMB].Value?.ToString() + extension;
+                string copyPath = imagePath + @"\" + dataGridView1.Rows[clickedRowIndex].Cells[HEADER_NUMB].Value?.ToString() + extension;
                 try
                 {
                     // ファイルの上書きコピーを実行
@@ -617,15 +617,15 @@ namespace QuataRen
                     using (Image loaded = Image.FromStream(fs))
                     {
                         Image originalImage = new Bitmap(loaded);
-                        dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Value = originalImage;
-                        dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Tag = copyPath;
+                        dataGridView1.Rows[clickedRowIndex].Cells[HEADER_PHOTO].Value = originalImage;
+                        dataGridView1.Rows[clickedRowIndex].Cells[HEADER_PHOTO].Tag = copyPath;
                     }
                 }
                 catch (Exception ex)
                 {
                     // The old photo is already deleted, so the row is left without one.
-                    dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Value = null;
-                    dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Tag = null;
+                    dataGridView1.Rows[clickedRowIndex].Cells[HEADER_PHOTO].Value = null;
+                    dataGridView1.Rows[clickedRowIndex].Cells[HEADER_PHOTO].Tag = null;
                     new TorviRelMessageBox2(0, 1, "地上写真を読み込めませんでした。\n" + selectedFilePath + "\n" + ex.Message, "確認").ShowDialog();
                 }
             }
@@ -635,37 +635,37 @@ namespace QuataRen
         /// </summary>
         private void DeletePhoto()
         {
-            object photoPath = dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Tag;
+            object photoPath = dataGridView1.Rows[clickedRowIndex].Cells[HEADER_PHOTO].Tag;
             // An empty Tag means no photo was ever set, so only a notice is shown.
             if (photoPath == null || string.IsNullOrWhiteSpace(photoPath.ToString()))
             {
                 TorviRelMessageBox lgmsg = new TorviRelMessageBox(1, 1, "点番号 [" +
-                                            dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_NUMB].Value?.ToString() + "]の地上写真は未設定です。", "確認");
+                                            dataGridView1.Rows[clickedRowIndex].Cells[HEADER_NUMB].Value?.ToString() + "]の地上写真は未設定です。", "確認");
                 lgmsg.ShowDialog();
                 return;
             }
             
             TorviRelMessageBox2 lgmsgb = new TorviRelMessageBox2(1, 0, "点番号 [" +
-                            dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_NUMB].Value?.ToString() + "]の地上写真情報を削除します。\nよろしいですか？", "確認");
+                            dataGridView1.Rows[clickedRowIndex].Cells[HEADER_NUMB].Value?.ToString() + "]の地上写真情報を削除します。\nよろしいですか？", "確認");
 
             // はいの場合はクリア処理続行
             if (lgmsgb.ShowDialog() == DialogResult.OK)
             {
-                string photofile = (string)dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Tag;
+                string photofile = (string)dataGridView1.Rows[clickedRowIndex].Cells[HEADER_PHOTO].Tag;
                 if (File.Exists(photofile) && new filecheck().IsFile_Check(photofile))
                 {
                     new TorviRelMessageBox2(0, 1, "コピー先フォルダ内の地上写真ファイルが開かれています。ご確認ください。\n" + photofile, "確認").ShowDialog();
                     return;
                 }
                 // 画像の取り消し
-                dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Value = null;
+                dataGridView1.Rows[clickedRowIndex].Cells[HEADER_PHOTO].Value = null;
                 // フォルダの中の画像を削除
                 if (File.Exists(photofile))
                 {
                     // ファイル削除
                     File.Delete(photofile);
                 }
-                dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Tag = null;
+                dataGridView1.Rows[clickedRowIndex].Cells[HEADER_PHOTO].Tag = null;
             }
         }
         /// <summary>
@@ -861,7 +861,7 @@ namespace QuataRen
                             var line_text = new List<string>();
                             line_text.AddRange(array);
                             // ヘッダ行以外の行／[出力]が✔の場合
-                            if (headno > 0 && (string.Equals(line_text[0].ToString(), "True", StringComparison.OrdinalIgnoreCase) == true))
+                            if (headno > 0 && (string.Equals(line_text[HEADER_SELT], "True", StringComparison.OrdinalIgnoreCase)))
                             {
                                 // ２ページ目以降はシートaコピー
                                 if (lineno > 0)
@@ -878,8 +878,8 @@ namespace QuataRen
                                     // テンプレートシートをコピー
                                     templateSheet2.Copy(After: wb.Sheets[wb.Sheets.Count]);
                                     outputSheet = (Microsoft.Office.Interop.Excel.Worksheet)wb.Sheets[wb.Sheets.Count];
-                                    string shetname = "様式第３_P" + pageNo.ToString();
-                                    outputSheet.Name = shetname;
+                                    string sheetName = "様式第３_P" + pageNo.ToString();
+                                    outputSheet.Name = sheetName;
                                     templateSheet2.Move(After: wb.Sheets[wb.Sheets.Count]);
 
                                     // 出力シートをアクティブにする
@@ -896,18 +896,18 @@ namespace QuataRen
 
                                 // 各データ出力
                                 outputSheet.Cells[ 6, 6] = Chiku;
-                                if (!string.IsNullOrEmpty(line_text[3].ToString()) == true)
+                                if (!string.IsNullOrEmpty(line_text[HEADER_DATE]))
                                 {
-                                    outputSheet.Cells[ 6, 15] = line_text[3];
+                                    outputSheet.Cells[ 6, 15] = line_text[HEADER_DATE];
                                 }
                                 outputSheet.Cells[ 6, 22] = sagyom;
                                 outputSheet.Cells[ 8, 6] = Keiro;
-                                if (!string.IsNullOrEmpty(line_text[4].ToString()) == true)
+                                if (!string.IsNullOrEmpty(line_text[HEADER_KIND]))
                                 {
-                                    outputSheet.Cells[ 8, 15] = line_text[4];
+                                    outputSheet.Cells[ 8, 15] = line_text[HEADER_KIND];
                                 }
                                 outputSheet.Cells[ 8, 22] = tenken;
-                                outputSheet.Cells[12, 2] = line_text[2];
+                                outputSheet.Cells[12, 2] = line_text[HEADER_NAME];
                                 outputSheet.Cells[12, 6] = Zkei;
 
                                 // The output mode is read from the radio button at export time,
@@ -916,35 +916,35 @@ namespace QuataRen
                                 if (radioButton_XY.Checked == true)
                                 {
                                     // X
-                                    if (!string.IsNullOrEmpty(line_text[5].ToString()) == true)
+                                    if (!string.IsNullOrEmpty(line_text[HEADER_X1]))
                                     {
-                                        outputSheet.Cells[12, 11] = line_text[5];
+                                        outputSheet.Cells[12, 11] = line_text[HEADER_X1];
                                     }
                                     // Y
-                                    if (!string.IsNullOrEmpty(line_text[6].ToString()) == true)
+                                    if (!string.IsNullOrEmpty(line_text[HEADER_Y1]))
                                     {
-                                        outputSheet.Cells[12, 17] = line_text[6];
+                                        outputSheet.Cells[12, 17] = line_text[HEADER_Y1];
                                     }
                                 }
                                 else
                                 {
                                     // 緯度
-                                    if (!string.IsNullOrEmpty(line_text[8].ToString()) == true)
+                                    if (!string.IsNullOrEmpty(line_text[HEADER_LAT]))
                                     {
-                                        outputSheet.Cells[12, 11] = line_text[8];
+                                        outputSheet.Cells[12, 11] = line_text[HEADER_LAT];
                                     }
                                     // 経度
-                                    if (!string.IsNullOrEmpty(line_text[9].ToString()) == true)
+                                    if (!string.IsNullOrEmpty(line_text[HEADER_LNG]))
                                     {
-                                        outputSheet.Cells[12, 17] = line_text[9];
+                                        outputSheet.Cells[12, 17] = line_text[HEADER_LNG];
                                     }
                                 }
                                 // 標高
-                                if (!string.IsNullOrEmpty(line_text[7].ToString()) == true)
+                                if (!string.IsNullOrEmpty(line_text[HEADER_H1]))
                                 {
                                     // Height is written as a number, while the other values are
                                     // written as text from the CSV.
-                                    outputSheet.Cells[12, 23] = double.Parse(line_text[7]);
+                                    outputSheet.Cells[12, 23] = double.Parse(line_text[HEADER_H1]);
                                 }
 
                                 // 地上写真をExcel出力
@@ -966,7 +966,7 @@ namespace QuataRen
                                             filePath,
                                             Microsoft.Office.Core.MsoTriState.msoFalse, // ファイルにリンクしない
                                             Microsoft.Office.Core.MsoTriState.msoTrue,  // ブックと一緒に保存
-                                            this.Left - 0, this.Top - 0, -1, -1);       // 左, 上, 幅, 高さ（-1で原寸表示）
+                                            this.Left, this.Top, -1, -1);       // 左, 上, 幅, 高さ（-1で原寸表示）
 
                                         float imgWidth = shape.Width;
                                         float imgHeight = shape.Height;

@@ -72,7 +72,7 @@ namespace QuataRen
 
         private string lastDirectory = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
         private int clickedColumnIndex = -1;
-        private int clickedeRowIndex = -1;
+        private int clickedRowIndex = -1;
 
         /// <summary>
         /// Rno picks the per-record settings folder. Flg false puts the form into restricted-output
@@ -224,7 +224,7 @@ namespace QuataRen
             dataGridView1.SelectionMode = DataGridViewSelectionMode.CellSelect;
 
             // One context menu serves both cell and header right-clicks. Its actions act on
-            // clickedeRowIndex, recorded at mouse-down.
+            // clickedRowIndex, recorded at mouse-down.
             headerMenu = new ContextMenuStrip { Font = new Font("Yu Gothic UI", 12f, FontStyle.Regular) };
             headerMenu.Items.Add("地上写真/追加変更", null, (s, e) => AddPhoto());
             headerMenu.Items.Add("地上写真/削除", null, (s, e) => DeletePhoto());
@@ -329,7 +329,7 @@ namespace QuataRen
                                 string lngText = "";
                                 // Latitude and longitude are computed only when X, Y and H are all
                                 // numbers. Otherwise N and E stay blank.
-                                if (double.TryParse(values[5], out double x) && double.TryParse(values[6], out double y) && double.TryParse(values[7], out double h))
+                                if (double.TryParse(values[HEADER_X1], out double x) && double.TryParse(values[HEADER_Y1], out double y) && double.TryParse(values[HEADER_H1], out double h))
                                 {
                                     double lat = 0d;
                                     double lng = 0d;
@@ -356,7 +356,7 @@ namespace QuataRen
 
                                 // The photo is named after the point number, with the extension
                                 // it was attached with.
-                                string photoPath = new[] { ".jpg", ".png", ".bmp" }.Select(x => imagePath + "\\" + values[1] + x).FirstOrDefault(File.Exists);
+                                string photoPath = new[] { ".jpg", ".png", ".bmp" }.Select(x => imagePath + "\\" + values[HEADER_NUMB] + x).FirstOrDefault(File.Exists);
                                 if (File.Exists(photoPath))
                                 {
                                     try
@@ -371,18 +371,18 @@ namespace QuataRen
                                             Image photo = new Bitmap(loaded);
                                             // Every row starts ticked. If the photo fails to load,
                                             // the catch below lists the row without it.
-                                            int rowIndex = dataGridView1.Rows.Add(new object[] { true, values[1], values[2], values[3], values[4], values[5], values[6], values[7], latText, lngText, photo });
+                                            int rowIndex = dataGridView1.Rows.Add(new object[] { true, values[HEADER_NUMB], values[HEADER_NAME], values[HEADER_DATE], values[HEADER_KIND], values[HEADER_X1], values[HEADER_Y1], values[HEADER_H1], latText, lngText, photo });
                                             dataGridView1.Rows[rowIndex].Cells[HEADER_PHOTO].Tag = photoPath;
                                         }
                                     }
                                     catch (Exception)
                                     {
-                                        dataGridView1.Rows.Add(new object[] { true, values[1], values[2], values[3], values[4], values[5], values[6], values[7], latText, lngText, null });
+                                        dataGridView1.Rows.Add(new object[] { true, values[HEADER_NUMB], values[HEADER_NAME], values[HEADER_DATE], values[HEADER_KIND], values[HEADER_X1], values[HEADER_Y1], values[HEADER_H1], latText, lngText, null });
                                     }
                                 }
                                 else
                                 {
-                                    dataGridView1.Rows.Add(new object[] { true, values[1], values[2], values[3], values[4], values[5], values[6], values[7], latText, lngText, null });
+                                    dataGridView1.Rows.Add(new object[] { true, values[HEADER_NUMB], values[HEADER_NAME], values[HEADER_DATE], values[HEADER_KIND], values[HEADER_X1], values[HEADER_Y1], values[HEADER_H1], latText, lngText, null });
                                 }
                             }
                             lineNo++;
@@ -407,8 +407,8 @@ namespace QuataRen
             try
             {
                 clickedColumnIndex = e.ColumnIndex;
-                clickedeRowIndex = e.RowIndex;
-                if (clickedColumnIndex < 0 || clickedeRowIndex < 0)
+                clickedRowIndex = e.RowIndex;
+                if (clickedColumnIndex < 0 || clickedRowIndex < 0)
                 {
                     return;
                 }
@@ -420,7 +420,7 @@ namespace QuataRen
                 {
                     // The Tag is null when no photo is set. File.Exists(null) returns false, so
                     // nothing opens.
-                    string photoPath = (string)dataGridView1.Rows[clickedeRowIndex].Cells[clickedColumnIndex].Tag;
+                    string photoPath = (string)dataGridView1.Rows[clickedRowIndex].Cells[clickedColumnIndex].Tag;
                     if (File.Exists(photoPath))
                     {
                         using (FileStream stream = new FileStream(photoPath, FileMode.Open, FileAccess.Read))
@@ -448,8 +448,8 @@ namespace QuataRen
             try
             {
                 clickedColumnIndex = e.ColumnIndex;
-                clickedeRowIndex = e.RowIndex;
-                if (clickedColumnIndex < 0 || clickedeRowIndex < 0)
+                clickedRowIndex = e.RowIndex;
+                if (clickedColumnIndex < 0 || clickedRowIndex < 0)
                 {
                     return;
                 }
@@ -507,7 +507,7 @@ namespace QuataRen
                 string sourcePath = dialog.FileName;
                 lastDirectory = Path.GetDirectoryName(sourcePath);
                 string extension = Path.GetExtension(sourcePath);
-                string destPath = (string)dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Tag;
+                string destPath = (string)dataGridView1.Rows[clickedRowIndex].Cells[HEADER_PHOTO].Tag;
                 if (File.Exists(destPath))
                 {
                     filecheck checker = new filecheck();
@@ -522,7 +522,7 @@ namespace QuataRen
                 }
                 // If the copy fails or the file is no image, the row is left with no photo and the
                 // user is told.
-                destPath = imagePath + "\\" + dataGridView1.Rows[clickedeRowIndex].Cells[1].Value?.ToString() + extension;
+                destPath = imagePath + "\\" + dataGridView1.Rows[clickedRowIndex].Cells[1].Value?.ToString() + extension;
                 try
                 {
                     File.Copy(sourcePath, destPath, true);
@@ -530,14 +530,14 @@ namespace QuataRen
                     using (Image loaded = Image.FromStream(stream))
                     {
                         Image photo = new Bitmap(loaded);
-                        dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Value = photo;
-                        dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Tag = destPath;
+                        dataGridView1.Rows[clickedRowIndex].Cells[HEADER_PHOTO].Value = photo;
+                        dataGridView1.Rows[clickedRowIndex].Cells[HEADER_PHOTO].Tag = destPath;
                     }
                 }
                 catch (Exception ex)
                 {
-                    dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Value = null;
-                    dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Tag = null;
+                    dataGridView1.Rows[clickedRowIndex].Cells[HEADER_PHOTO].Value = null;
+                    dataGridView1.Rows[clickedRowIndex].Cells[HEADER_PHOTO].Tag = null;
                     new TorviRelMessageBox2(0, 1, "地上写真を読み込めませんでした。\n" + sourcePath + "\n" + ex.Message, "確認").ShowDialog();
                 }
             }
@@ -548,26 +548,26 @@ namespace QuataRen
         /// </summary>
         private void DeletePhoto()
         {
-            object tag = dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Tag;
+            object tag = dataGridView1.Rows[clickedRowIndex].Cells[HEADER_PHOTO].Tag;
             if (tag == null || string.IsNullOrWhiteSpace(tag.ToString()))
             {
-                new TorviRelMessageBox(1, 1, "点番号 [" + dataGridView1.Rows[clickedeRowIndex].Cells[1].Value?.ToString() + "]の地上写真は未設定です。", "確認").ShowDialog();
+                new TorviRelMessageBox(1, 1, "点番号 [" + dataGridView1.Rows[clickedRowIndex].Cells[1].Value?.ToString() + "]の地上写真は未設定です。", "確認").ShowDialog();
                 return;
             }
-            if (new TorviRelMessageBox2(1, 0, "点番号 [" + dataGridView1.Rows[clickedeRowIndex].Cells[1].Value?.ToString() + "]の地上写真情報を削除します。\nよろしいですか？", "確認").ShowDialog() == DialogResult.OK)
+            if (new TorviRelMessageBox2(1, 0, "点番号 [" + dataGridView1.Rows[clickedRowIndex].Cells[1].Value?.ToString() + "]の地上写真情報を削除します。\nよろしいですか？", "確認").ShowDialog() == DialogResult.OK)
             {
-                string photoPath = (string)dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Tag;
+                string photoPath = (string)dataGridView1.Rows[clickedRowIndex].Cells[HEADER_PHOTO].Tag;
                 if (File.Exists(photoPath) && new filecheck().IsFile_Check(photoPath))
                 {
                     new TorviRelMessageBox2(0, 1, "コピー先フォルダ内の地上写真ファイルが開かれています。ご確認ください。\n" + photoPath, "確認").ShowDialog();
                     return;
                 }
-                dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Value = null;
+                dataGridView1.Rows[clickedRowIndex].Cells[HEADER_PHOTO].Value = null;
                 if (File.Exists(photoPath))
                 {
                     File.Delete(photoPath);
                 }
-                dataGridView1.Rows[clickedeRowIndex].Cells[HEADER_PHOTO].Tag = null;
+                dataGridView1.Rows[clickedRowIndex].Cells[HEADER_PHOTO].Tag = null;
             }
         }
 
@@ -726,7 +726,7 @@ namespace QuataRen
                             values.AddRange(fields);
                             // Only ticked rows are exported. The tick is written by bool.ToString
                             // as "True" or "False".
-                            if (lineNo > 0 && string.Equals(values[0], "True", StringComparison.OrdinalIgnoreCase))
+                            if (lineNo > 0 && string.Equals(values[HEADER_SELT], "True", StringComparison.OrdinalIgnoreCase))
                             {
                                 // The first ticked point uses sheet P1, made above. Each later
                                 // point gets a new sheet, so there is one point per page.
@@ -750,47 +750,47 @@ namespace QuataRen
                                 sheet.Cells[4, 17] = Sokuchi;
                                 sheet.Cells[5, 17] = Geoid;
                                 sheet.Cells[6, 6] = Chiku;
-                                if (!string.IsNullOrEmpty(values[3]))
+                                if (!string.IsNullOrEmpty(values[HEADER_DATE]))
                                 {
-                                    sheet.Cells[6, 15] = values[3];
+                                    sheet.Cells[6, 15] = values[HEADER_DATE];
                                 }
                                 sheet.Cells[6, 22] = worker;
                                 sheet.Cells[8, 6] = Keiro;
-                                if (!string.IsNullOrEmpty(values[4]))
+                                if (!string.IsNullOrEmpty(values[HEADER_KIND]))
                                 {
-                                    sheet.Cells[8, 15] = values[4];
+                                    sheet.Cells[8, 15] = values[HEADER_KIND];
                                 }
                                 sheet.Cells[8, 22] = inspector;
-                                sheet.Cells[12, 2] = values[2];
+                                sheet.Cells[12, 2] = values[HEADER_NAME];
                                 sheet.Cells[12, 6] = Zkei;
                                 // The radio choice picks which pair goes into the same two cells:
                                 // plane X,Y from fields 5 and 6, or the DMS text from fields 8 and
                                 // 9.
                                 if (radioButton_XY.Checked)
                                 {
-                                    if (!string.IsNullOrEmpty(values[5]))
+                                    if (!string.IsNullOrEmpty(values[HEADER_X1]))
                                     {
-                                        sheet.Cells[12, 11] = values[5];
+                                        sheet.Cells[12, 11] = values[HEADER_X1];
                                     }
-                                    if (!string.IsNullOrEmpty(values[6]))
+                                    if (!string.IsNullOrEmpty(values[HEADER_Y1]))
                                     {
-                                        sheet.Cells[12, 17] = values[6];
+                                        sheet.Cells[12, 17] = values[HEADER_Y1];
                                     }
                                 }
                                 else
                                 {
-                                    if (!string.IsNullOrEmpty(values[8]))
+                                    if (!string.IsNullOrEmpty(values[HEADER_LAT]))
                                     {
-                                        sheet.Cells[12, 11] = values[8];
+                                        sheet.Cells[12, 11] = values[HEADER_LAT];
                                     }
-                                    if (!string.IsNullOrEmpty(values[9]))
+                                    if (!string.IsNullOrEmpty(values[HEADER_LNG]))
                                     {
-                                        sheet.Cells[12, 17] = values[9];
+                                        sheet.Cells[12, 17] = values[HEADER_LNG];
                                     }
                                 }
-                                if (!string.IsNullOrEmpty(values[7]))
+                                if (!string.IsNullOrEmpty(values[HEADER_H1]))
                                 {
-                                    sheet.Cells[12, 23] = double.Parse(values[7]);
+                                    sheet.Cells[12, 23] = double.Parse(values[HEADER_H1]);
                                 }
 
                                 // Field 10 is the photo path from the cell Tag, or empty.
