@@ -11,9 +11,9 @@ public StandardDeviationCalculator Add(double value)
 this.count++;
 // Welford's update: delta uses the old mean and delta2 the new one, so their product adds the
 // exact increment to m2 without keeping the sum of squares.
-double delta = ((double)value - this.mean);
+double delta = (value - this.mean);
 this.mean += delta / count;
-double delta2 = ((double)value - this.mean);
+double delta2 = (value - this.mean);
 this.m2 += delta * delta2;
 return this;
 }
@@ -33,7 +33,7 @@ return Math.Sqrt(this.m2 / (this.count - 1));
 
 public long Count => this.count;
 
-public double Getmean()
+public double GetMean()
 {
 return this.mean;
 }

@@ -61,7 +61,7 @@ namespace QuataRen
             var MydocumentPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
             var ini = new Common.IniFile(MydocumentPath + @"\TPHD\QuataRen\" + RecordNo.ToString("D5") + @"\QuataRen.ini");
             // The date is stored as three zero-padded fields, for example "2024", "03", "07".
-            var yyyy = dateTimePicker1.Value.ToString("yyyy"); ;
+            var yyyy = dateTimePicker1.Value.ToString("yyyy");
             var mm = dateTimePicker1.Value.ToString("MM");
             var dd = dateTimePicker1.Value.ToString("dd");
             ini.Write("XLSX01", "Test_yyyy", yyyy);
@@ -102,18 +102,18 @@ namespace QuataRen
             ini.Write("XLSX01", "formPosCalcel_X", lblPos.X.ToString());
             ini.Write("XLSX01", "formPosCalcel_Y", lblPos.Y.ToString());
 
-            double dNumMax = ((double)numericUpDownMax.Value);
+            double dNumMax = (double)numericUpDownMax.Value;
             ini.Write("XLSX01", "numericUpDownMax", dNumMax.ToString());
-            double dNumMin = ((double)numericUpDownMin.Value);
+            double dNumMin = (double)numericUpDownMin.Value;
             ini.Write("XLSX01", "numericUpDownMin", dNumMin.ToString());
-            double dNumPich = ((double)numericUpDownPich.Value);
+            double dNumPich = (double)numericUpDownPich.Value;
             ini.Write("XLSX01", "numericUpDownPich", dNumPich.ToString());
 
             int numericUpDown_KeisokuHR0 = (int)numericUpDown_KeisokuHR.Value;
             // These two values go into the XLSX07 section, not XLSX01.
             ini.Write("XLSX07", "numericUpDown_KeisokuHR", numericUpDown_KeisokuHR0.ToString());
-            int numericUpDown_KeisokuLG0 = (int)numericUpDown_KeiroLG.Value;
-            ini.Write("XLSX07", "numericUpDown_KeiroLG", numericUpDown_KeisokuLG0.ToString());
+            int numericUpDown_KeiroLG0 = (int)numericUpDown_KeiroLG.Value;
+            ini.Write("XLSX07", "numericUpDown_KeiroLG", numericUpDown_KeiroLG0.ToString());
 
 
             // 計測点CSVの出力
@@ -177,7 +177,7 @@ namespace QuataRen
                             if (index > 0)
                             {
                                 //取込みフラグがTrueのみが対象
-                                if (string.Equals(valList[0].ToString(), "True", StringComparison.OrdinalIgnoreCase))
+                                if (string.Equals(valList[0], "True", StringComparison.OrdinalIgnoreCase))
                                 {
                                     // The flag is set as soon as one row is imported. It drives
                                     // the re-import prompt and the "no selected data" message
@@ -188,10 +188,10 @@ namespace QuataRen
                                     // goes in row 0, and field 4 (the sign name) goes in row 1. A
                                     // line with fewer than eight fields throws here, and the import
                                     // stops with a message, the earlier columns still in the table.
-                                    int col_Index = dataGridView1.Columns.Add("col" + RetsuCnt, valList[2].ToString());
+                                    int col_Index = dataGridView1.Columns.Add("col" + RetsuCnt, valList[2]);
                                     dataGridView1.Columns[col_Index].Width = 180;
-                                    dataGridView1.Rows[0].Cells[col_Index].Value = valList[7].ToString();
-                                    dataGridView1.Rows[1].Cells[col_Index].Value = valList[4].ToString();
+                                    dataGridView1.Rows[0].Cells[col_Index].Value = valList[7];
+                                    dataGridView1.Rows[1].Cells[col_Index].Value = valList[4];
                                     // These are the defaults kept when signlist.csv is missing,
                                     // has no matching entry, or cannot be read: diameter 0.000 and
                                     // an empty shape tag.
@@ -200,7 +200,6 @@ namespace QuataRen
 
                                     if (System.IO.File.Exists(signPath))
                                     {
-                                        var joinedList = new List<string>();
 
                                         try
                                         {
@@ -213,7 +212,7 @@ namespace QuataRen
                                                 // this sign name is used. Its field 3 is the
                                                 // diameter and its field 2 is the shape, which
                                                 // button1_Click compares with "球体".
-                                                if (values2.Length >= 4 && values2[1].Trim() == valList[4].ToString())
+                                                if (values2.Length >= 4 && values2[1].Trim() == valList[4])
                                                 {
                                                     dataGridView1.Rows[2].Cells[col_Index].Value = values2[3].Trim(); // 直径
                                                     dataGridView1.Rows[1].Cells[col_Index].Tag = values2[2].Trim(); // 形状
@@ -297,22 +296,21 @@ namespace QuataRen
                             if (index > 0)
                             {
                                 //取込みフラグがTrueのみが対象
-                                if (string.Equals(valList[0].ToString(), "True", StringComparison.OrdinalIgnoreCase))
+                                if (string.Equals(valList[0], "True", StringComparison.OrdinalIgnoreCase))
                                 {
                                     button_Kensyo_Flg = true;
 
                                     // Same field layout as the control-point import: 2 is the
                                     // header, 7 goes to row 0, 4 goes to row 1.
-                                    int colIndex = dataGridView1.Columns.Add("col" + RetsuCnt, valList[2].ToString());
+                                    int colIndex = dataGridView1.Columns.Add("col" + RetsuCnt, valList[2]);
                                     dataGridView1.Columns[colIndex].Width = 180;
-                                    dataGridView1.Rows[0].Cells[colIndex].Value = valList[7].ToString();
-                                    dataGridView1.Rows[1].Cells[colIndex].Value = valList[4].ToString();
+                                    dataGridView1.Rows[0].Cells[colIndex].Value = valList[7];
+                                    dataGridView1.Rows[1].Cells[colIndex].Value = valList[4];
                                     dataGridView1.Rows[1].Cells[colIndex].Tag = "";
                                     dataGridView1.Rows[2].Cells[colIndex].Value = 0.000;
 
                                     if (System.IO.File.Exists(signPath))
                                     {
-                                        var joinedList = new List<string>();
 
                                         try
                                         {
@@ -321,7 +319,7 @@ namespace QuataRen
                                                 if (string.IsNullOrWhiteSpace(line2)) continue;
 
                                                 var values2 = line2.Split(',');
-                                                if (values2.Length >= 4 && values2[1].Trim() == valList[4].ToString())
+                                                if (values2.Length >= 4 && values2[1].Trim() == valList[4])
                                                 {
                                                     dataGridView1.Rows[2].Cells[colIndex].Value = values2[3].Trim(); // 直径
                                                     dataGridView1.Rows[1].Cells[colIndex].Tag = values2[2].Trim(); // 形状
@@ -527,11 +525,11 @@ namespace QuataRen
         private void button_Add_Click(object sender, EventArgs e)
         {
             string ssl_N0 = "";
-            var ssl_Dimeter = 0.0;
+            var ssl_Diameter = 0.0;
             var MydocumentPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
-            var Path_sissei = MydocumentPath + @"\TPHD\QuataRen\" + RecordNo.ToString("D5") + @"\signlist.csv";
+            var Path_signlist = MydocumentPath + @"\TPHD\QuataRen\" + RecordNo.ToString("D5") + @"\signlist.csv";
 
-            var fm_PointEdit = new PointEdit(1, ssl_N0, ssl_Dimeter, Path_sissei, "", 0.000);
+            var fm_PointEdit = new PointEdit(1, ssl_N0, ssl_Diameter, Path_signlist, "", 0.000);
             var dialogresult = fm_PointEdit.ShowDialog();
             if (dialogresult == DialogResult.OK)
             {
@@ -541,8 +539,8 @@ namespace QuataRen
                 // is rounded to 3 places away from zero and always shown with three decimals.
                 dataGridView1.Rows[0].Cells[col_Index].Value = Math.Round(double.Parse(fm_PointEdit.Pnt_Hzhyo), 3, MidpointRounding.AwayFromZero).ToString("F3");
                 dataGridView1.Rows[1].Cells[col_Index].Value = fm_PointEdit.Pnt_Hyoshiki;
-                dataGridView1.Rows[1].Cells[col_Index].Tag = fm_PointEdit.Pnt_Shpe;
-                dataGridView1.Rows[2].Cells[col_Index].Value = Math.Round(double.Parse(fm_PointEdit.Pnt_Dimeter), 3, MidpointRounding.AwayFromZero).ToString("F3");
+                dataGridView1.Rows[1].Cells[col_Index].Tag = fm_PointEdit.Pnt_Shape;
+                dataGridView1.Rows[2].Cells[col_Index].Value = Math.Round(double.Parse(fm_PointEdit.Pnt_Diameter), 3, MidpointRounding.AwayFromZero).ToString("F3");
 
 
                 dataGridView1.Columns[col_Index].Width = 180;
@@ -576,7 +574,6 @@ namespace QuataRen
         private void button1_Click(object sender, EventArgs e)
         {
             // 出力用のリストを作成
-            var ssl_point_p = new List<string>();
 
             // Column 0 is the label column. Every other column is one target.
             for (int u = 1; u < dataGridView1.ColumnCount; u++)

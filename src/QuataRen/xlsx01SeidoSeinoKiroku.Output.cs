@@ -53,12 +53,12 @@ namespace QuataRen
             string xlsxPath_src = progPath + @"\" + "Data" + @"\" + "【様式第１】LidarSLAM測量システム精度・性能試験記録.xlsx";
 
             // ②出力ファイル名
-            string iniPulsIdouJyoukyouPath = Common.IniFileReader.ReadValue("QuataRen", "Sagyo", "", iniPath);
+            string sagyo = Common.IniFileReader.ReadValue("QuataRen", "Sagyo", "", iniPath);
 
             // The Sagyo value from the ini file goes inside the brackets of the output name. When
             // the key is missing, the name ends in "_().xlsx", and every such run writes to that
             // one file.
-            string xlsxPath = MyDocument + @"\【様式第１】LidarSLAM測量システム精度・性能試験記録_(" + iniPulsIdouJyoukyouPath + ").xlsx";
+            string xlsxPath = MyDocument + @"\【様式第１】LidarSLAM測量システム精度・性能試験記録_(" + sagyo + ").xlsx";
 
 
             // ②上書きの確認を行う
@@ -97,12 +97,6 @@ namespace QuataRen
             label_Message.BackColor = Color.LightGreen;
             label_Message.Text = "データ出力中";
 
-            // These three strings are not used below; the header date is str1.
-            string ystr = dateTimePicker1.Value.ToString("yyyy");
-            string mstr = dateTimePicker1.Value.ToString("MM");
-            string dstr = dateTimePicker1.Value.ToString("dd");
-            /// ini File
-            Common.IniFile ini = new Common.IniFile(iniPath);
 
             //////////////////////////////////////////////////////////////
             // Excel出力リンク開始
@@ -119,24 +113,20 @@ namespace QuataRen
 
             ///////////////////////////////////////////////////////////////
             //ヘッダ情報セット
-            string str1 = dateTimePicker1.Value.ToString("yyyy年MM月dd日");
+            string testDate = dateTimePicker1.Value.ToString("yyyy年MM月dd日");
 
             // The start and end pickers contribute only their time of day. Both are formatted as
             // "HH時MM分" and joined with " ～ " into the single header cell at row 4, column 8.
             DateTime dt_taim = StartTimePicker.Value;
             TimeSpan t_time = dt_taim.TimeOfDay;
-            int hours = t_time.Hours;
-            int minutes = t_time.Minutes;
             string strStartTime = t_time.Hours.ToString("D2") + "時" + t_time.Minutes.ToString("D2") + "分";
 
             dt_taim = EndTimePicker.Value;
             t_time = dt_taim.TimeOfDay;
-            hours = t_time.Hours;
-            minutes = t_time.Minutes;
             string strEndTime = t_time.Hours.ToString("D2") + "時" + t_time.Minutes.ToString("D2") + "分";
-            string str2 = strStartTime + " ～ " + strEndTime;
+            string testTime = strStartTime + " ～ " + strEndTime;
 
-            string str3 = Common.IniFileReader.ReadValue("QuataRen", "TestSite", "", iniPath);
+            string testSite = Common.IniFileReader.ReadValue("QuataRen", "TestSite", "", iniPath);
 
             string com_ini = Common.IniFileReader.ReadValue("QuataRen", "Tenkenman", "", iniPath);
 
@@ -239,10 +229,10 @@ namespace QuataRen
                     // the timing values computed above. The same block is repeated wherever a new
                     // page is started, and any change to the layout must be made in all four
                     // places.
-                    ws.Cells[3, 4] = str3;   //測定場所
+                    ws.Cells[3, 4] = testSite;   //測定場所
                     ws.Cells[3, 9] = com_ini;             //点検者
-                    ws.Cells[4, 4] = str1;  //測定日時
-                    ws.Cells[4, 8] = str2;
+                    ws.Cells[4, 4] = testDate;  //測定日時
+                    ws.Cells[4, 8] = testTime;
                     ws.Cells[6, 4] = Device_ini;
                     ws.Cells[6, 8] = DeviceSN_ini;
                     ws.Cells[7, 4] = Device_ini;
@@ -323,7 +313,7 @@ namespace QuataRen
                                     List<string> liststr = new List<string>();
                                     liststr.AddRange(words);
 
-                                    if (string.Equals(liststr[0].ToString(), "True", StringComparison.OrdinalIgnoreCase))   //選択時
+                                    if (string.Equals(liststr[0], "True", StringComparison.OrdinalIgnoreCase))   //選択時
                                     {
                                         // Each page holds five rows, 22 to 26. The sixth selected
                                         // line starts a new page from the template, which then
@@ -353,10 +343,10 @@ namespace QuataRen
 
                                         if (bFirstDataLine == true)
                                         {
-                                            ws.Cells[3, 4] = str3;   //測定場所
+                                            ws.Cells[3, 4] = testSite;   //測定場所
                                             ws.Cells[3, 9] = com_ini;             //点検者
-                                            ws.Cells[4, 4] = str1;  //測定日時
-                                            ws.Cells[4, 8] = str2;
+                                            ws.Cells[4, 4] = testDate;  //測定日時
+                                            ws.Cells[4, 8] = testTime;
                                             ws.Cells[6, 4] = Device_ini;
                                             ws.Cells[6, 8] = DeviceSN_ini;
                                             ws.Cells[7, 4] = Device_ini;
@@ -413,7 +403,7 @@ namespace QuataRen
                                             // three decimals with halves away from zero. For
                                             // example, 0.0125 is written as 0.013. An empty field
                                             // leaves its cell blank.
-                                            ws.Cells[22 + LV, 2] = liststr[2].ToString();
+                                            ws.Cells[22 + LV, 2] = liststr[2];
                                         }
 
 
@@ -503,10 +493,10 @@ namespace QuataRen
                                 // in use when the list ends, which is the last page. For example,
                                 // dx values 0.003 and 0.004 give sqrt((0.000009 + 0.000016) / 2) ≈
                                 // 0.0035, written as 0.004.
-                                AVG_1 = Math.Sqrt(AVG_1 / (double)ROW_Count);
-                                AVG_2 = Math.Sqrt(AVG_2 / (double)ROW_Count);
-                                AVG_3 = Math.Sqrt(AVG_3 / (double)ROW_Count);
-                                AVG_4 = Math.Sqrt(AVG_4 / (double)ROW_Count);
+                                AVG_1 = Math.Sqrt(AVG_1 / ROW_Count);
+                                AVG_2 = Math.Sqrt(AVG_2 / ROW_Count);
+                                AVG_3 = Math.Sqrt(AVG_3 / ROW_Count);
+                                AVG_4 = Math.Sqrt(AVG_4 / ROW_Count);
 
                                 // Row 27 follows the per-row column order: dx, dy, horizontal,
                                 // then height. That is why AVG_4 goes before AVG_3.
@@ -612,7 +602,7 @@ namespace QuataRen
 
                                 // Unlike the first list, the header line is split before being
                                 // skipped. The selection test still ignores line 0.
-                                if (ROW > 0 && string.Equals(liststr[0].ToString(), "True", StringComparison.OrdinalIgnoreCase))   //選択時
+                                if (ROW > 0 && string.Equals(liststr[0], "True", StringComparison.OrdinalIgnoreCase))   //選択時
                                 {
                                     if (LV > 4)
                                     {
@@ -676,10 +666,10 @@ namespace QuataRen
                                     // list, so only newly created pages get one.
                                     if ((bFirstDataLine == true) && (bNewPageWrite == false))
                                     {
-                                        ws.Cells[3, 4] = str3;   //測定場所
+                                        ws.Cells[3, 4] = testSite;   //測定場所
                                         ws.Cells[3, 9] = com_ini;             //点検者
-                                        ws.Cells[4, 4] = str1;  //測定日時
-                                        ws.Cells[4, 8] = str2;
+                                        ws.Cells[4, 4] = testDate;  //測定日時
+                                        ws.Cells[4, 8] = testTime;
                                         ws.Cells[6, 4] = Device_ini;
                                         ws.Cells[6, 8] = DeviceSN_ini;
                                         ws.Cells[7, 4] = Device_ini;
@@ -728,7 +718,7 @@ namespace QuataRen
 
                                     if (!string.IsNullOrEmpty(liststr[2]))
                                     {
-                                        ws.Cells[34 + LV, 2] = liststr[2].ToString();
+                                        ws.Cells[34 + LV, 2] = liststr[2];
                                     }
 
                                     if (!string.IsNullOrEmpty(liststr[5]))
@@ -804,10 +794,10 @@ namespace QuataRen
                             }
                             if (ROW_Count > 0)
                             {
-                                AVG_1 = Math.Sqrt(AVG_1 / (double)ROW_Count);
-                                AVG_2 = Math.Sqrt(AVG_2 / (double)ROW_Count);
-                                AVG_3 = Math.Sqrt(AVG_3 / (double)ROW_Count);
-                                AVG_4 = Math.Sqrt(AVG_4 / (double)ROW_Count);
+                                AVG_1 = Math.Sqrt(AVG_1 / ROW_Count);
+                                AVG_2 = Math.Sqrt(AVG_2 / ROW_Count);
+                                AVG_3 = Math.Sqrt(AVG_3 / ROW_Count);
+                                AVG_4 = Math.Sqrt(AVG_4 / ROW_Count);
 
                                 ws.Cells[39, 9] = Math.Round(AVG_1, 3, MidpointRounding.AwayFromZero);
                                 ws.Cells[39, 10] = Math.Round(AVG_2, 3, MidpointRounding.AwayFromZero);
@@ -975,10 +965,10 @@ namespace QuataRen
                                 //ヘッダーセット
                                 if ((bFirstDataLine == true) && (bSheet == false))
                                 {
-                                    ws.Cells[3, 4] = str3;   //測定場所
+                                    ws.Cells[3, 4] = testSite;   //測定場所
                                     ws.Cells[3, 9] = com_ini;             //点検者
-                                    ws.Cells[4, 4] = str1;  //測定日時
-                                    ws.Cells[4, 8] = str2;
+                                    ws.Cells[4, 4] = testDate;  //測定日時
+                                    ws.Cells[4, 8] = testTime;
                                     ws.Cells[6, 4] = Device_ini;
                                     ws.Cells[6, 8] = DeviceSN_ini;
                                     ws.Cells[7, 4] = Device_ini;
@@ -1067,7 +1057,7 @@ namespace QuataRen
                                         // r = 0.1 and 4π·0.01 ≈ 0.1257, written as 0.126.
                                         ki = ki / 2;
 
-                                        ws.Cells[21 + ROW, 15] = Math.Round(4 * ki * ki * 3.1415926535897932384626433832795, 3, MidpointRounding.AwayFromZero);
+                                        ws.Cells[21 + ROW, 15] = Math.Round(4 * ki * ki * Math.PI, 3, MidpointRounding.AwayFromZero);
                                     }
 
                                 }

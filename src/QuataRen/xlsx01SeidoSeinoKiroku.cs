@@ -106,12 +106,12 @@ namespace QuataRen
                                     // Lines that are too short or fail to parse are skipped
                                     // without being counted, so the point count in row 3 can be
                                     // smaller than the number of data lines.
-                                    if (lst.Count > ZhyoIdx && double.TryParse(lst[ZhyoIdx].ToString(), out val))
+                                    if (lst.Count > ZhyoIdx && double.TryParse(lst[ZhyoIdx], out val))
                                     {
                                         // Heights are rounded to 3 decimals before they reach the
                                         // calculator, so the mean and deviation are computed from
                                         // the values shown in the grid.
-                                        double num = Math.Round(double.Parse(lst[ZhyoIdx].ToString()), 3, MidpointRounding.AwayFromZero);
+                                        double num = Math.Round(val, 3, MidpointRounding.AwayFromZero);
 
                                         //項目列のみ追加
                                         AddDataGridViewItem(clickedColumnIndex, cnt2, num.ToString("F3"));
@@ -143,7 +143,7 @@ namespace QuataRen
                                 nTargetType = 0;
                             }
 
-                            double dBoadai = 0;
+                            double dDiameter = 0;
                             object cellYouso = dataGridView1[clickedColumnIndex, 2].Value;
                             // When row 2 is empty or not a number, row 4 is set to 0.
                             if (cellYouso != null && cellYouso != DBNull.Value)
@@ -151,24 +151,24 @@ namespace QuataRen
                                 double val;
                                 if (double.TryParse(cellYouso.ToString(), out val))
                                 {
-                                    dBoadai = val;
+                                    dDiameter = val;
                                     //体積 cnt:LineCnt
-                                    if (cnt2 > 0 && dBoadai > 0)
+                                    if (cnt2 > 0 && dDiameter > 0)
                                     {
                                         if (nTargetType == 0)
                                         {
                                             // For a cylinder, density is points divided by the row
                                             // 2 value squared, e.g. 500 points with 2.0 gives 500
                                             // / 4 = 125.
-                                            dataGridView1.Rows[4].Cells[clickedColumnIndex].Value = Math.Round(((double)cnt2 / (dBoadai * dBoadai)), 0, MidpointRounding.AwayFromZero);
+                                            dataGridView1.Rows[4].Cells[clickedColumnIndex].Value = Math.Round((cnt2 / (dDiameter * dDiameter)), 0, MidpointRounding.AwayFromZero);
                                         }
                                         else
                                         {
                                             // For a sphere, row 2 holds a diameter, halved here so
                                             // the surface area is 4πr²; e.g. 1000 points with 1.0
                                             // gives r = 0.5 and 1000 / π ≈ 318.
-                                            dBoadai = dBoadai / 2; //半径に変更
-                                            dataGridView1.Rows[4].Cells[clickedColumnIndex].Value = Math.Round(((double)cnt2 / (4 * Math.PI * dBoadai * dBoadai)), 0, MidpointRounding.AwayFromZero);
+                                            dDiameter = dDiameter / 2; //半径に変更
+                                            dataGridView1.Rows[4].Cells[clickedColumnIndex].Value = Math.Round((cnt2 / (4 * Math.PI * dDiameter * dDiameter)), 0, MidpointRounding.AwayFromZero);
                                         }
                                     }
                                     else
@@ -186,7 +186,7 @@ namespace QuataRen
                                 dataGridView1.Rows[4].Cells[clickedColumnIndex].Value = 0d;
                             }
 
-                            double mean = Math.Round(calculator.Getmean(), 3, MidpointRounding.AwayFromZero);
+                            double mean = Math.Round(calculator.GetMean(), 3, MidpointRounding.AwayFromZero);
                             double populationStdDev = Math.Round(calculator.PopulationStdDev(), 4, MidpointRounding.AwayFromZero);
                             dataGridView1.Rows[5].Cells[clickedColumnIndex].Value = mean.ToString("F3");
                             dataGridView1.Rows[6].Cells[clickedColumnIndex].Value = populationStdDev.ToString("F4");
