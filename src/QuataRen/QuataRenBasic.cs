@@ -136,7 +136,7 @@ namespace QuataRen
             }
              
 
-            string DefDir = DocDir + "\\TPHD\\QuataRen\\DefTorviRel.ini";
+            string DefIniPath = DocDir + "\\TPHD\\QuataRen\\DefTorviRel.ini";
             var iniFile = DocDir + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\" + "QuataRen.ini";
 
             var CSVfileK = DocDir + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\" + "SLAMListHyotei.csv";
@@ -144,7 +144,7 @@ namespace QuataRen
             var CSVfileH = DocDir + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\" + "SLAMListHyokou.csv";
 
             // The organisation is read only from the shared defaults and cannot be edited here.
-            textBox_Skikan.Text = IniFileReader.ReadValue("QuataRen", "COMPANY", "", DefDir);
+            textBox_Skikan.Text = IniFileReader.ReadValue("QuataRen", "COMPANY", "", DefIniPath);
             textBox_Skikan.ReadOnly = true;
 
             // The district name has no fallback to the shared defaults. It is saved only to the
@@ -153,17 +153,17 @@ namespace QuataRen
             textBox_Chiku.MaxLength = 15;
             string temp;
             temp = IniFileReader.ReadValue("QuataRen", "Sagyo", "", iniFile);
-            string sssss;
+            string title;
             // The window title shows the job's work name, which is read before the work-name box
             // is filled.
-            sssss = "TorviRel Report [" + temp + "] - 基本設定";
-            Text = sssss;
+            title = "TorviRel Report [" + temp + "] - 基本設定";
+            Text = title;
 
             // This suffix is added to the title when the flag is false.
             if (LisenceOK_Flg == false)
             {
-                 sssss = Text;
-                Text = sssss + "(出力制限有り)";
+                 title = Text;
+                Text = title + "(出力制限有り)";
             }
             textBox_Sagyo.Text = temp;
             textBox_Sagyo.MaxLength = 15;
@@ -173,7 +173,7 @@ namespace QuataRen
             // the fields below.
             if (temp == "")
             {
-                temp = IniFileReader.ReadValue("QuataRen", "KeikakuKikan", "", DefDir);
+                temp = IniFileReader.ReadValue("QuataRen", "KeikakuKikan", "", DefIniPath);
             }
             textBox_Kkikan.Text = temp;
             textBox_Kkikan.MaxLength = 15;
@@ -181,7 +181,7 @@ namespace QuataRen
             temp = IniFileReader.ReadValue("QuataRen", "TestSite", "", iniFile);
             if (temp == "")
             {
-                temp = IniFileReader.ReadValue("QuataRen", "TestSite", "", DefDir);
+                temp = IniFileReader.ReadValue("QuataRen", "TestSite", "", DefIniPath);
             }
             textBox_TestSite.Text = temp;
             textBox_TestSite.MaxLength = 15;
@@ -193,7 +193,7 @@ namespace QuataRen
             temp = IniFileReader.ReadValue("QuataRen", "Syunin", "", iniFile);
             if (temp == "")
             {
-                temp = IniFileReader.ReadValue("QuataRen", "Syunin", "", DefDir);
+                temp = IniFileReader.ReadValue("QuataRen", "Syunin", "", DefIniPath);
             }
             textBox_Syunin.Text = temp;
             textBox_Syunin.MaxLength = 15;
@@ -201,7 +201,7 @@ namespace QuataRen
             temp = IniFileReader.ReadValue("QuataRen", "Tenkenman", "", iniFile);
             if (temp == "")
             {
-                temp = IniFileReader.ReadValue("QuataRen", "Tenkenman", "", DefDir);
+                temp = IniFileReader.ReadValue("QuataRen", "Tenkenman", "", DefIniPath);
             }
             textBox_Tenken.Text = temp;
             textBox_Tenken.MaxLength = 15;
@@ -209,7 +209,7 @@ namespace QuataRen
             temp = IniFileReader.ReadValue("QuataRen", "Sagyoman", "", iniFile);
             if (temp == "")
             {
-                temp = IniFileReader.ReadValue("QuataRen", "Sagyoman", "", DefDir);
+                temp = IniFileReader.ReadValue("QuataRen", "Sagyoman", "", DefIniPath);
             }
             textBox_SagyoSya.Text = temp;
             textBox_SagyoSya.MaxLength = 15;
@@ -246,7 +246,7 @@ namespace QuataRen
             temp = IniFileReader.ReadValue("QuataRen", "Software", "", iniFile);
             if (temp == "")
             {
-                temp = IniFileReader.ReadValue("QuataRen", "Software", "", DefDir);
+                temp = IniFileReader.ReadValue("QuataRen", "Software", "", DefIniPath);
             }
             textBox_Software.Text = temp;
             textBox_Software.MaxLength = 30;
@@ -254,7 +254,7 @@ namespace QuataRen
             temp = IniFileReader.ReadValue("QuataRen", "Device_SN", "", iniFile);
             if (temp == "")
             {
-                temp = IniFileReader.ReadValue("QuataRen", "Device_SN", "", DefDir);
+                temp = IniFileReader.ReadValue("QuataRen", "Device_SN", "", DefIniPath);
             }
             textBox_DevSN.Text = temp;
             textBox_DevSN.MaxLength = 30;
@@ -262,7 +262,7 @@ namespace QuataRen
             temp = IniFileReader.ReadValue("QuataRen", "ZahyoFileKi", "", iniFile);
             if (temp == "")
             {
-                temp = IniFileReader.ReadValue("QuataRen", "ZahyoFileKi", "", DefDir);
+                temp = IniFileReader.ReadValue("QuataRen", "ZahyoFileKi", "", DefIniPath);
             }
             // With no stored zone in either file, the first entry (zone 1) is selected.
             if (temp == "")
@@ -277,7 +277,7 @@ namespace QuataRen
             temp = IniFileReader.ReadValue("QuataRen", "Device_Int", "", iniFile);
             if (temp == "")
             {
-                temp = IniFileReader.ReadValue("QuataRen", "Device_Int", "", DefDir);
+                temp = IniFileReader.ReadValue("QuataRen", "Device_Int", "", DefIniPath);
             }
             // With no stored device index in either file, the first device is selected. An index
             // beyond the device list selects nothing, and the name below may still find the device.
@@ -296,7 +296,7 @@ namespace QuataRen
             temp = IniFileReader.ReadValue("QuataRen", "Device", "", iniFile);
             if (temp == "")
             {
-                temp = IniFileReader.ReadValue("QuataRen", "Device", "", DefDir);
+                temp = IniFileReader.ReadValue("QuataRen", "Device", "", DefIniPath);
             }
             int index = comboBox_Device.FindStringExact(temp);
             if (index != -1)
@@ -322,7 +322,7 @@ namespace QuataRen
         private void button_OK_Click(object sender, EventArgs e)
         {
             var DocDir = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
-            string DefDir = DocDir + "\\TPHD\\QuataRen\\DefTorviRel.ini";
+            string DefIniPath = DocDir + "\\TPHD\\QuataRen\\DefTorviRel.ini";
             IniFile iniFile_a = new IniFile(DocDir + "\\TPHD\\QuataRen\\" + RecordNo.ToString("D5") + "\\" + "QuataRen.ini");
             string temp;
             temp = textBox_Chiku.Text;
@@ -372,7 +372,7 @@ namespace QuataRen
             }
 
             // These values become the starting point for jobs whose own file lacks them.
-            IniFile iniFile_m = new IniFile(DefDir);
+            IniFile iniFile_m = new IniFile(DefIniPath);
             temp = textBox_Skikan.Text;
             iniFile_m.Write("QuataRen", "SagyoKikan", temp);
             temp = textBox_Kkikan.Text;

@@ -48,7 +48,7 @@ namespace QuataRen
             button1.TabIndex = 1;
             button1.Text = "読込";
             button1.UseVisualStyleBackColor = true;
-            button1.Click += button_Road_Click;
+            button1.Click += button_Load_Click;
             // 
             // button2
             // 

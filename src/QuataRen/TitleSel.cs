@@ -63,7 +63,7 @@ namespace QuataRen
                 return false;
             }
 
-            bool iniTouple = false;
+            bool headerDone = false;
 
             dataGridView1.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
             dataGridView1.AllowUserToResizeRows = false;
@@ -88,7 +88,7 @@ namespace QuataRen
                 {
                     // Columns are built once, from the first A01 line only. Later lines are read
                     // into that same column count.
-                    if (!iniTouple)
+                    if (!headerDone)
                     {
                         var header = line.Split(',');
 
@@ -152,7 +152,7 @@ namespace QuataRen
                         dataGridView1.Rows[0].DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
                         dataGridView1.Rows[0].DefaultCellStyle.BackColor = Color.LightCyan;
 
-                        iniTouple = true;
+                        headerDone = true;
                     }
 
                     // The grid columns come from a plain comma split, but the row values are read
@@ -165,7 +165,7 @@ namespace QuataRen
                     {
                         // A line with fewer fields than the first A01 line leaves its last
                         // columns empty.
-                        dataGridView1.Rows[rIndex].Cells[i].Value = (SIMA[i]);
+                        dataGridView1.Rows[rIndex].Cells[i].Value = SIMA[i];
                         dataGridView1.Rows[rIndex].ReadOnly = true;
                     }
                 }
@@ -467,7 +467,7 @@ namespace QuataRen
         /// TitleSel.ini under TitleSel (TitleSelZ.ini under TitleSelZ for the height file's
         /// dialog). The folder name is RecordNo padded to five digits, e.g. 42 gives "00042".
         /// </summary>
-        private void button_Road_Click(object sender, EventArgs e)
+        private void button_Load_Click(object sender, EventArgs e)
         {
             int No = -1, Nm = -1, X = -1, Y = -1, H = -1;
             for (int i = 0; i < dataGridView1.Columns.Count; i++)
