@@ -29,7 +29,7 @@ internal class NoWrapMessageBox : Form
         // edge of the 1000x180 form as first sized.
         okButton.Location = new Point((this.ClientSize.Width - okButton.Width) / 2, this.ClientSize.Height - okButton.Height - 10);
         okButton.BackColor = Color.LightBlue;
-        okButton.Click += MyButton_Click;
+        okButton.Click += OkButton_Click;
 
         this.Controls.Add(okButton);
 
@@ -49,7 +49,7 @@ internal class NoWrapMessageBox : Form
         // above the button.
         this.Controls.Add(scrollablePanel);
     }
-    private void MyButton_Click(object sender, EventArgs e)
+    private void OkButton_Click(object sender, EventArgs e)
     {
         this.Close();
     }

@@ -81,8 +81,7 @@ namespace CALC_ZHY
 
             double flattening = 0.003352810681182319;
             double semiMinorAxis = SemiMajorAxis * (1d - flattening);
-            // Square of SemiMajorAxis.
-            double majorSquared = 4.0680631590769e+13;
+            double majorSquared = SemiMajorAxis * SemiMajorAxis;
             double eccentricity = Math.Sqrt((majorSquared - semiMinorAxis * semiMinorAxis) / majorSquared);
             // Second eccentricity; with c = a * sqrt(1 + e1^2), the polar radius of curvature, it
             // gives the curvature radii in xytobl.

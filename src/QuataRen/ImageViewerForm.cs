@@ -14,7 +14,7 @@ namespace QuataRen
 
             // クリックしたら画像を閉じるイベントを追加
             PictureBox pictureBox = new PictureBox { Dock = DockStyle.Fill, Image = image, SizeMode = PictureBoxSizeMode.Zoom };
-            pictureBox.Click += PictureBox_Click; ;
+            pictureBox.Click += PictureBox_Click;
             this.Controls.Add(pictureBox);
 
             // 画像ビューアを画面中央で開く
