@@ -296,10 +296,10 @@ namespace QuataRen
                             int ROW_Count = 0;
                             int LV = 0;
 
-                            double AVG_1 = 0;
-                            double AVG_2 = 0;
-                            double AVG_3 = 0;
-                            double AVG_4 = 0;
+                            double RMS_DX = 0;
+                            double RMS_DY = 0;
+                            double RMS_DH = 0;
+                            double RMS_DD = 0;
 
                             int ROW = 0;
 
@@ -476,10 +476,10 @@ namespace QuataRen
                                         // Squares accumulate across all pages of this list. A
                                         // missing dx, dy or dh adds zero but still counts in
                                         // ROW_Count, which lowers the RMS.
-                                        AVG_1 = AVG_1 + (dx * dx);
-                                        AVG_2 = AVG_2 + (dy * dy);
-                                        AVG_3 = AVG_3 + (dh * dh);
-                                        AVG_4 = AVG_4 + (XY * XY);
+                                        RMS_DX = RMS_DX + (dx * dx);
+                                        RMS_DY = RMS_DY + (dy * dy);
+                                        RMS_DH = RMS_DH + (dh * dh);
+                                        RMS_DD = RMS_DD + (XY * XY);
                                         LV++;
                                         ROW_Count++;
                                     }
@@ -493,17 +493,17 @@ namespace QuataRen
                                 // in use when the list ends, which is the last page. For example,
                                 // dx values 0.003 and 0.004 give sqrt((0.000009 + 0.000016) / 2) ≈
                                 // 0.0035, written as 0.004.
-                                AVG_1 = Math.Sqrt(AVG_1 / ROW_Count);
-                                AVG_2 = Math.Sqrt(AVG_2 / ROW_Count);
-                                AVG_3 = Math.Sqrt(AVG_3 / ROW_Count);
-                                AVG_4 = Math.Sqrt(AVG_4 / ROW_Count);
+                                RMS_DX = Math.Sqrt(RMS_DX / ROW_Count);
+                                RMS_DY = Math.Sqrt(RMS_DY / ROW_Count);
+                                RMS_DH = Math.Sqrt(RMS_DH / ROW_Count);
+                                RMS_DD = Math.Sqrt(RMS_DD / ROW_Count);
 
                                 // Row 27 follows the per-row column order: dx, dy, horizontal,
-                                // then height. That is why AVG_4 goes before AVG_3.
-                                ws.Cells[27, 9] = Math.Round(AVG_1, 3, MidpointRounding.AwayFromZero);
-                                ws.Cells[27, 10] = Math.Round(AVG_2, 3, MidpointRounding.AwayFromZero);
-                                ws.Cells[27, 11] = Math.Round(AVG_4, 3, MidpointRounding.AwayFromZero);
-                                ws.Cells[27, 12] = Math.Round(AVG_3, 3, MidpointRounding.AwayFromZero);
+                                // then height. That is why RMS_DD goes before RMS_DH.
+                                ws.Cells[27, 9] = Math.Round(RMS_DX, 3, MidpointRounding.AwayFromZero);
+                                ws.Cells[27, 10] = Math.Round(RMS_DY, 3, MidpointRounding.AwayFromZero);
+                                ws.Cells[27, 11] = Math.Round(RMS_DD, 3, MidpointRounding.AwayFromZero);
+                                ws.Cells[27, 12] = Math.Round(RMS_DH, 3, MidpointRounding.AwayFromZero);
 
                             }
 
@@ -585,10 +585,10 @@ namespace QuataRen
                             int ROW_Count = 0;
                             int LV = 0;
 
-                            double AVG_1 = 0;
-                            double AVG_2 = 0;
-                            double AVG_3 = 0;
-                            double AVG_4 = 0;
+                            double RMS_DX = 0;
+                            double RMS_DY = 0;
+                            double RMS_DH = 0;
+                            double RMS_DD = 0;
 
                             int ROW = 0;
 
@@ -783,10 +783,10 @@ namespace QuataRen
                                     // The squares and the count belong to this list alone and are
                                     // reset when the list opens. The verification RMS therefore
                                     // never mixes with the check-point RMS.
-                                    AVG_1 = AVG_1 + (dx * dx);
-                                    AVG_2 = AVG_2 + (dy * dy);
-                                    AVG_3 = AVG_3 + (dh * dh);
-                                    AVG_4 = AVG_4 + (XY * XY);
+                                    RMS_DX = RMS_DX + (dx * dx);
+                                    RMS_DY = RMS_DY + (dy * dy);
+                                    RMS_DH = RMS_DH + (dh * dh);
+                                    RMS_DD = RMS_DD + (XY * XY);
                                     LV++;
                                     ROW_Count++;
                                 }
@@ -794,15 +794,15 @@ namespace QuataRen
                             }
                             if (ROW_Count > 0)
                             {
-                                AVG_1 = Math.Sqrt(AVG_1 / ROW_Count);
-                                AVG_2 = Math.Sqrt(AVG_2 / ROW_Count);
-                                AVG_3 = Math.Sqrt(AVG_3 / ROW_Count);
-                                AVG_4 = Math.Sqrt(AVG_4 / ROW_Count);
+                                RMS_DX = Math.Sqrt(RMS_DX / ROW_Count);
+                                RMS_DY = Math.Sqrt(RMS_DY / ROW_Count);
+                                RMS_DH = Math.Sqrt(RMS_DH / ROW_Count);
+                                RMS_DD = Math.Sqrt(RMS_DD / ROW_Count);
 
-                                ws.Cells[39, 9] = Math.Round(AVG_1, 3, MidpointRounding.AwayFromZero);
-                                ws.Cells[39, 10] = Math.Round(AVG_2, 3, MidpointRounding.AwayFromZero);
-                                ws.Cells[39, 11] = Math.Round(AVG_4, 3, MidpointRounding.AwayFromZero);
-                                ws.Cells[39, 12] = Math.Round(AVG_3, 3, MidpointRounding.AwayFromZero);
+                                ws.Cells[39, 9] = Math.Round(RMS_DX, 3, MidpointRounding.AwayFromZero);
+                                ws.Cells[39, 10] = Math.Round(RMS_DY, 3, MidpointRounding.AwayFromZero);
+                                ws.Cells[39, 11] = Math.Round(RMS_DD, 3, MidpointRounding.AwayFromZero);
+                                ws.Cells[39, 12] = Math.Round(RMS_DH, 3, MidpointRounding.AwayFromZero);
 
                             }
 
