@@ -191,9 +191,9 @@ namespace QuataRen
             string sagyo_kisyu = Common.IniFileReader.ReadValue("QuataRen", "Device_SN", "", iniPathF);    //機種         
 
             //許容範囲(RMS残差)
-            double toyouDX = (double)numericUpDownDX.Value;
-            double toyouDY = (double)numericUpDownDY.Value;
-            double toyouDH = (double)numericUpDownDH.Value;
+            double toleranceDX = (double)numericUpDownDX.Value;
+            double toleranceDY = (double)numericUpDownDY.Value;
+            double toleranceDH = (double)numericUpDownDH.Value;
 
             #endregion
 
@@ -420,12 +420,12 @@ namespace QuataRen
                             oXlsSheet.Cells[25, 31] = Math.Round(DD_VALUE_2, 3, MidpointRounding.AwayFromZero);   //2乗和残差
                             oXlsSheet.Cells[25, 33] = Math.Round(DH_VALUE_2, 3, MidpointRounding.AwayFromZero);   //2乗和残差
                             //許容範囲
-                            oXlsSheet.Cells[26, 27] = Math.Round(toyouDX, 3, MidpointRounding.AwayFromZero);   //許容範囲
-                            oXlsSheet.Cells[26, 29] = Math.Round(toyouDY, 3, MidpointRounding.AwayFromZero);   //許容範囲
+                            oXlsSheet.Cells[26, 27] = Math.Round(toleranceDX, 3, MidpointRounding.AwayFromZero);   //許容範囲
+                            oXlsSheet.Cells[26, 29] = Math.Round(toleranceDY, 3, MidpointRounding.AwayFromZero);   //許容範囲
                             // The ΔD tolerance is derived from the ΔX and ΔY tolerances the same
                             // way, e.g. 0.050 and 0.050 give 0.071.
-                            oXlsSheet.Cells[26, 31] = Math.Round(Math.Sqrt(toyouDX * toyouDX + toyouDY * toyouDY), 3, MidpointRounding.AwayFromZero);   //許容範囲
-                            oXlsSheet.Cells[26, 33] = Math.Round(toyouDH, 3, MidpointRounding.AwayFromZero);   //許容範囲
+                            oXlsSheet.Cells[26, 31] = Math.Round(Math.Sqrt(toleranceDX * toleranceDX + toleranceDY * toleranceDY), 3, MidpointRounding.AwayFromZero);   //許容範囲
+                            oXlsSheet.Cells[26, 33] = Math.Round(toleranceDH, 3, MidpointRounding.AwayFromZero);   //許容範囲
                         }
                         #region コピー元シート削除
                         //コピー元シートを消去する

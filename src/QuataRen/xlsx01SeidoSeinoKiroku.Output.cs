@@ -128,7 +128,7 @@ namespace QuataRen
 
             string testSite = Common.IniFileReader.ReadValue("QuataRen", "TestSite", "", iniPath);
 
-            string com_ini = Common.IniFileReader.ReadValue("QuataRen", "Tenkenman", "", iniPath);
+            string Tenkenman_ini = Common.IniFileReader.ReadValue("QuataRen", "Tenkenman", "", iniPath);
 
             string Device_ini = Common.IniFileReader.ReadValue("QuataRen", "Device", "", iniPath);
             string DeviceSN_ini = Common.IniFileReader.ReadValue("QuataRen", "Device_SN", "", iniPath);
@@ -230,7 +230,7 @@ namespace QuataRen
                     // page is started, and any change to the layout must be made in all four
                     // places.
                     ws.Cells[3, 4] = testSite;   //測定場所
-                    ws.Cells[3, 9] = com_ini;             //点検者
+                    ws.Cells[3, 9] = Tenkenman_ini;             //点検者
                     ws.Cells[4, 4] = testDate;  //測定日時
                     ws.Cells[4, 8] = testTime;
                     ws.Cells[6, 4] = Device_ini;
@@ -344,7 +344,7 @@ namespace QuataRen
                                         if (bFirstDataLine == true)
                                         {
                                             ws.Cells[3, 4] = testSite;   //測定場所
-                                            ws.Cells[3, 9] = com_ini;             //点検者
+                                            ws.Cells[3, 9] = Tenkenman_ini;             //点検者
                                             ws.Cells[4, 4] = testDate;  //測定日時
                                             ws.Cells[4, 8] = testTime;
                                             ws.Cells[6, 4] = Device_ini;
@@ -667,7 +667,7 @@ namespace QuataRen
                                     if ((bFirstDataLine == true) && (bNewPageWrite == false))
                                     {
                                         ws.Cells[3, 4] = testSite;   //測定場所
-                                        ws.Cells[3, 9] = com_ini;             //点検者
+                                        ws.Cells[3, 9] = Tenkenman_ini;             //点検者
                                         ws.Cells[4, 4] = testDate;  //測定日時
                                         ws.Cells[4, 8] = testTime;
                                         ws.Cells[6, 4] = Device_ini;
@@ -966,7 +966,7 @@ namespace QuataRen
                                 if ((bFirstDataLine == true) && (bSheet == false))
                                 {
                                     ws.Cells[3, 4] = testSite;   //測定場所
-                                    ws.Cells[3, 9] = com_ini;             //点検者
+                                    ws.Cells[3, 9] = Tenkenman_ini;             //点検者
                                     ws.Cells[4, 4] = testDate;  //測定日時
                                     ws.Cells[4, 8] = testTime;
                                     ws.Cells[6, 4] = Device_ini;
