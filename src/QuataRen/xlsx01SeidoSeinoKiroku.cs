@@ -160,7 +160,7 @@ namespace QuataRen
                                             // For a cylinder, density is points divided by the row
                                             // 2 value squared, e.g. 500 points with 2.0 gives 500
                                             // / 4 = 125.
-                                            dataGridView1.Rows[4].Cells[clickedColumnIndex].Value = Math.Round((cnt2 / (dDiameter * dDiameter)), 0, MidpointRounding.AwayFromZero);
+                                            dataGridView1.Rows[4].Cells[clickedColumnIndex].Value = Math.Round(cnt2 / (dDiameter * dDiameter), 0, MidpointRounding.AwayFromZero);
                                         }
                                         else
                                         {
@@ -168,7 +168,7 @@ namespace QuataRen
                                             // the surface area is 4πr²; e.g. 1000 points with 1.0
                                             // gives r = 0.5 and 1000 / π ≈ 318.
                                             dDiameter = dDiameter / 2; //半径に変更
-                                            dataGridView1.Rows[4].Cells[clickedColumnIndex].Value = Math.Round((cnt2 / (4 * Math.PI * dDiameter * dDiameter)), 0, MidpointRounding.AwayFromZero);
+                                            dataGridView1.Rows[4].Cells[clickedColumnIndex].Value = Math.Round(cnt2 / (4 * Math.PI * dDiameter * dDiameter), 0, MidpointRounding.AwayFromZero);
                                         }
                                     }
                                     else
